@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Declares no members and only reserves the type name.
+/// </summary>
+public class GAIHandler 
+{
+}
