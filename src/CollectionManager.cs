@@ -1,7 +1,7 @@
 using System.Collections;
 using UnityEngine;
 using Holoville.HOTween;
-using ObmevelHunter;
+using MobfishHunter;
 
 /// <summary>
 /// Drives the collection tabs. m_btns, m_btnToggles, m_btnToggleUIs, m_contents, m_navigations,

@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Parse;
 using EvmeVanLitJson;
-using I2.Loc;
 
 /// <summary>
 /// ScriptableObject that owns the whole save blob: every subsystem's state is serialized into one

@@ -1,5 +1,5 @@
 using UnityEngine;
-using GlobalDefination;
+using static GlobalDefination;
 
 /// <summary>
 /// Holds a mine's power type, its linked object and its body sprite, with no behaviour of its own.

@@ -289,7 +289,7 @@ public class PFAgent : MonoBehaviour
 	/// <summary>
 	/// Without a callback the save is fired and its result is never observed.
 	/// </summary>
-	public void SaveUserData<T>(string _key, T _data, onPFDelegate _callback){
+	public void SaveUserData<T>(string _key, T _data, onPFDelegate _callback = null){
 		if(!checkHasInternet(_callback)){ return; }
 		if(!checkIsUserAuthenticated(_callback)){ return; }
 		(ParseUser.CurrentUser as ParseObject)[_key] = _data;
@@ -301,7 +301,7 @@ public class PFAgent : MonoBehaviour
 		}
 	}
 	
-	public IEnumerator SaveUserDataEnumerator<T>(string _key, T _data, onPFDelegate _callback){
+	public IEnumerator SaveUserDataEnumerator<T>(string _key, T _data, onPFDelegate _callback = null){
 		if(!checkHasInternet(_callback)){ yield break; }
 		if(!checkIsUserAuthenticated(_callback)){ yield break; }
 		(ParseUser.CurrentUser as ParseObject)[_key] = _data;
@@ -428,7 +428,7 @@ public class PFAgent : MonoBehaviour
 		}
 	}
 	
-	public void LogoutCurrentUser(onPFDelegate _callback){
+	public void LogoutCurrentUser(onPFDelegate _callback = null){
 		if(!checkHasInternet(_callback)){ return; }
 		if(!checkIsUserLogin(_callback)){ return; }
 		StartCoroutine(enumerator_LogoutParseUser(_callback));

@@ -63,7 +63,7 @@ public class PluginAgent : MonoBehaviour {
 	/// Wraps the two-button form with no cancel label; any answer just calls the no-argument
 	/// callback.
 	/// </summary>
-	public void callDialogBox( string _title, string _body, string _okStr, Action _returnCallback, bool _cancellable = false){
+	public void callDialogBox( string _title, string _body, string _okStr, Action _returnCallback = null, bool _cancellable = false){
 		if(!m_runnable){	return;  }
 		m_diagCallB = _returnCallback;
 		callDialogBox( _title, _body, null, _okStr, onOptDialogReturn, _cancellable );

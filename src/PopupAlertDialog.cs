@@ -1,5 +1,4 @@
 using UnityEngine;
-using ItemDatabase;
 
 /// <summary>
 /// Two-button dialog reporting the pressed button to m_OnButtonClicked as index 0 or 1.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ShopItem;
 
 /// <summary>
 /// Grants a card pack for free and shows the received cards.

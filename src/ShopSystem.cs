@@ -75,7 +75,7 @@ public class ShopSystem : MonoSingleton<ShopSystem>
         }
     }
 
-    public void clearUserId(bool force)
+    public void clearUserId(bool force = true)
     {
         // Without force, the id is cleared only when no Parse user is available, so a logged-in
         // Parse user keeps it.
@@ -91,7 +91,7 @@ public class ShopSystem : MonoSingleton<ShopSystem>
     }
 
 	#region Method
-	public void startLoadData(GlobalDefination.onVoidFunction _loadedFunc)
+	public void startLoadData(GlobalDefination.onVoidFunction _loadedFunc = null)
 	{
         // The callback is stored even when data is already loaded; in that case it is never
         // invoked here, since only loadData fires it.

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Holoville.HOTween;
-using GlobalDefination;
+using static GlobalDefination;
 
 /// <summary>
 /// Weapon picker page: slides its panels in and out, dims the background, and on Play spends a life
@@ -192,7 +192,7 @@ public class WeaponSelectionController : MonoBehaviour
 	{
 		bool _isInJourney = false;
 		// Set before the one-frame wait and the scene load.
-		ObmevelHunter.SceneManager.m_saveGameHere = true;
+		MobfishHunter.SceneManager.m_saveGameHere = true;
 		
 		yield return null;
 		

@@ -1,5 +1,5 @@
 using UnityEngine;
-using GlobalDefination;
+using static GlobalDefination;
 
 public class WeaponSelectionMine : MonoBehaviour 
 {

@@ -1,0 +1,19 @@
+using System;
+using UnityEngine;
+
+public static class Program
+{
+	public static int Main(string[] args) {
+		GameHost.Boot();
+		// The splash loader's first seconds before the first typed line.
+		Engine.Run(3f);
+		string _line;
+		while((_line = Console.ReadLine()) != null) {
+			if(!GameHost.Execute(_line, Console.Out)) {
+				return 0;
+			}
+		}
+		Engine.Quit();
+		return 0;
+	}
+}

@@ -1,0 +1,4 @@
+/// <summary>
+/// Background music tracks.
+/// </summary>
+public enum Music { MUSIC_1 }

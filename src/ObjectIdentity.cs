@@ -1,0 +1,1 @@
+public enum ObjectIdentity { FISH, ITEM, OBSTACLE }

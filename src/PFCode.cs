@@ -1,0 +1,10 @@
+/// <summary>
+/// Result of a Parse call. Success has one value under several names, because callers test it as
+/// SUCCESS, OK, SUCCESSFUL, PF_CODE_OK and SUCC.
+/// </summary>
+public enum PFCode
+{
+	SUCCESS, OK = SUCCESS, SUCCESSFUL = SUCCESS, PF_CODE_OK = SUCCESS, SUCC = SUCCESS,
+	NO_CONNECTION, PF_CANCELLED, PF_ERRORCODE, PF_NO_EXCEPTION, TRY_CATCH_ERROR,
+	USER_ALREADY_LINKED, USER_ALREADY_LOGIN, USER_DATA_NOT_AUTHENTICATED, USER_NOT_LINKED, USER_NO_LOGIN
+}

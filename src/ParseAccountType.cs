@@ -1,0 +1,1 @@
+public enum ParseAccountType { ANONYMOUS, FACEBOOK, GAME_CENTER, GOOGLE_PLAY_GAMES, XIAO_MI }

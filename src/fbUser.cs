@@ -1,0 +1,4 @@
+// Field type of FBUserLevelScore.m_user; nothing reads its members.
+public class fbUser
+{
+}

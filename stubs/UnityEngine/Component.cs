@@ -1,0 +1,106 @@
+// Stand-in for the Unity engine: Component, Behaviour, colliders, Rigidbody, ParticleSystem.
+using System;
+
+namespace UnityEngine
+{
+	public class Component : Object
+	{
+		internal GameObject m_gameObject;
+
+		public GameObject gameObject => m_gameObject;
+		public Transform transform => m_gameObject?.m_transform;
+		public string tag { get { return m_gameObject.tag; } set { m_gameObject.tag = value; } }
+		internal override string GetName() { return m_gameObject != null ? m_gameObject.name : base.GetName(); }
+		internal override void SetName(string value) {
+			if(m_gameObject != null) {
+				m_gameObject.name = value;
+			} else {
+				base.SetName(value);
+			}
+		}
+		public bool CompareTag(string tag) { return m_gameObject.CompareTag(tag); }
+
+		public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
+		public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
+		public Component GetComponent(string type) { return m_gameObject.GetComponent(type); }
+		public T[] GetComponents<T>() { return m_gameObject.GetComponents<T>(); }
+		public Component[] GetComponents(Type type) { return m_gameObject.GetComponents(type); }
+		public T GetComponentInChildren<T>() { return m_gameObject.GetComponentInChildren<T>(); }
+		public T GetComponentInChildren<T>(bool includeInactive) { return m_gameObject.GetComponentInChildren<T>(includeInactive); }
+		public Component GetComponentInChildren(Type type) { return m_gameObject.GetComponentInChildren(type); }
+		public T[] GetComponentsInChildren<T>() { return m_gameObject.GetComponentsInChildren<T>(); }
+		public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_gameObject.GetComponentsInChildren<T>(includeInactive); }
+		public T GetComponentInParent<T>() { return m_gameObject.GetComponentInParent<T>(); }
+		public Component GetComponentInParent(Type type) { return m_gameObject.GetComponentInParent(type); }
+		public T[] GetComponentsInParent<T>() { return m_gameObject.GetComponentsInParent<T>(); }
+
+		public void SendMessage(string methodName) { m_gameObject.SendMessage(methodName); }
+		public void SendMessage(string methodName, object value) { m_gameObject.SendMessage(methodName, value); }
+		public void SendMessage(string methodName, SendMessageOptions options) { m_gameObject.SendMessage(methodName, options); }
+		public void SendMessage(string methodName, object value, SendMessageOptions options) { m_gameObject.SendMessage(methodName, value, options); }
+		public void BroadcastMessage(string methodName) { m_gameObject.BroadcastMessage(methodName); }
+		public void BroadcastMessage(string methodName, object value) { m_gameObject.BroadcastMessage(methodName, value); }
+		public void BroadcastMessage(string methodName, SendMessageOptions options) { m_gameObject.BroadcastMessage(methodName, options); }
+		public void BroadcastMessage(string methodName, object value, SendMessageOptions options) { m_gameObject.BroadcastMessage(methodName, value, options); }
+	}
+
+	public class Behaviour : Component
+	{
+		internal bool m_enabled = true;
+		internal bool m_awoken, m_onEnabled, m_started;
+		internal Action[] m_calls;
+
+		public bool enabled {
+			get { return m_enabled; }
+			set {
+				if(m_enabled != value) {
+					m_enabled = value;
+					Engine.RefreshBehaviour(this);
+				}
+			}
+		}
+		public bool isActiveAndEnabled => m_enabled && m_gameObject != null && m_gameObject.activeInHierarchy;
+	}
+
+	public class Collider : Component
+	{
+		public bool enabled { get; set; } = true;
+		public bool isTrigger { get; set; }
+		public Rigidbody attachedRigidbody {
+			get {
+				for(Transform _t = transform; _t != null; _t = _t.m_parent) {
+					Rigidbody _r = _t.m_gameObject.GetComponent<Rigidbody>();
+					if(_r != null) {
+						return _r;
+					}
+				}
+				return null;
+			}
+		}
+		public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
+	}
+
+	public class BoxCollider : Collider
+	{
+		public Vector3 center { get; set; }
+		public Vector3 size { get; set; } = Vector3.one;
+		public override Bounds bounds {
+			get {
+				Vector3 _s = Vector3.Scale(size, transform.lossyScale);
+				return new Bounds(transform.TransformPoint(center), new Vector3(Mathf.Abs(_s.x), Mathf.Abs(_s.y), Mathf.Abs(_s.z)));
+			}
+		}
+	}
+
+	public class Rigidbody : Component
+	{
+		public bool isKinematic { get; set; }
+		public bool useGravity { get; set; } = true;
+	}
+
+	public class ParticleSystem : Component
+	{
+		public int particleCount { get; private set; }
+		public void Emit(int count) { particleCount += count; }
+	}
+}

@@ -1,0 +1,37 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Boots the program through the host's own setup on a fresh data folder.
+public static class GameRun
+{
+	public static string DataDir;
+
+	public static void Start(Action<string> prepareData = null) {
+		DataDir = Path.Combine(Path.GetTempPath(), "gamedata-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(DataDir);
+		Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
+		Engine.Reset();
+		prepareData?.Invoke(DataDir);
+		GameHost.Boot();
+		Engine.Run(3f);
+	}
+
+	// A later start on the same data folder.
+	public static void Restart() {
+		Engine.Quit();
+		GameHost.Boot();
+		Engine.Run(3f);
+	}
+
+	public static string Do(params string[] lines) {
+		StringWriter _out = new StringWriter();
+		foreach(string _line in lines) {
+			GameHost.Execute(_line, _out);
+		}
+		return _out.ToString();
+	}
+}
