@@ -19,7 +19,7 @@ public static class GlobalDefination
 	public enum ShopSelectionPage { NONE, WEAPON, UTILITY, GOLD, GEM }
 	public enum MissionRewardType { COIN, GEM, CARD }
 	public enum FishRarity { COMMON, RARE, UNIQUE, SPECIAL }
-	public enum FishType { NORMAL, ITEM, BOSS }
+	public enum FishType { NORMAL, RARE, UNIQUE, SPECIAL }
 	public enum PremiumRewardDoubleCoin { NONE, DOUBLE }
 	public enum DailyMissionType { NONE, FISH, WEAPON }
 	public enum FreeGoldType { FB_LOGIN }

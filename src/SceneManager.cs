@@ -61,11 +61,13 @@ namespace MobfishHunter
 				m_saveGameHere = false;
 				_game.GameSave.SaveGame();
 			}
-			UnityEngine.SceneManagement.SceneManager.LoadScene(_game.m_nextLoadSceneName);
+			string _scene = _game.m_nextLoadSceneName;
+			UnityEngine.SceneManagement.SceneManager.LoadScene(_scene);
 			// The scene changes at the start of the next frame; its objects have had Awake and Start after it.
 			yield return null;
 			yield return _game.StartCoroutine(_game.OnLevelLoaded());
-			if(_game.m_transition != null) {
+			// Left on when the new scene has already asked for another (the splash going on to the menu).
+			if(_game.m_transition != null && _game.m_nextLoadSceneName == _scene) {
 				_game.m_transition.m_transitionObject.SetActive(false);
 			}
 		}

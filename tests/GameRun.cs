@@ -17,14 +17,14 @@ public static class GameRun
 		Engine.Reset();
 		prepareData?.Invoke(DataDir);
 		GameHost.Boot();
-		Engine.Run(3f);
+		Engine.Run(5f);
 	}
 
 	// A later start on the same data folder.
 	public static void Restart() {
 		Engine.Quit();
 		GameHost.Boot();
-		Engine.Run(3f);
+		Engine.Run(5f);
 	}
 
 	public static string Do(params string[] lines) {

@@ -1,15 +1,57 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
+using static GlobalDefination;
 
 public class StartTests
 {
+	static readonly string[] SaveKeys = { "PLD", "PED", "PSD", "WMSD", "USD", "FCSD", "TSD", "GMAPSD", "GMISSD", "PLSD", "GLRD", "PFG", "ASD", "PCD", "PJD", "PLOD", "GVN" };
+
+	static void AssertFirstRun() {
+		Assert.Equal(1, GameDataManager.PlayerLevel);
+		Assert.Equal(2000, GameDataManager.getGoldBankSaveData());
+		Assert.Equal(5, GameDataManager.getGemBankSaveData());
+		Assert.Equal(5, GameDataManager.PlayerGameLife.NumberOfLife);
+		Assert.Equal(5, GameDataManager.PlayerGameLife.MaxNumberOfLife);
+		Assert.Equal(PowerLevel.NONE, GameDataManager.EngineLevel);
+		Assert.Equal(PowerLevel.LOCKED, GameDataManager.BurstTankLevel);
+		Assert.Equal(PowerLevel.LOCKED, GameDataManager.FlashLightLevel);
+	}
+
 	[Fact]
-	public void J1_Boot_reaches_main_menu() {
+	public void J1_J2_First_start_reaches_main_menu_with_first_run_values() {
 		GameRun.Start();
-		Engine.Run(5f);
-		string _screen = GameRun.Do("screen");
-		System.Console.WriteLine(_screen);
 		Assert.True(GameSystem.Instance.m_isDataLoaded);
 		Assert.Equal("MainMenu", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+		AssertFirstRun();
+	}
+
+	[Fact]
+	public void J3_Save_writes_every_key_and_next_start_loads_it() {
+		GameRun.Start();
+		GameSystem.AddToBank(MissionRewardType.COIN, 345);
+		GameSystem.AddToBank(MissionRewardType.GEM, 7);
+		GameSystem.Instance.GameSave.SaveGame();
+		Engine.Run(1f);
+		Dictionary<string, string> _saved = EvmeVanLitJson.JsonMapper.ToObject<Dictionary<string, string>>(PlayerPrefs.GetString("MFSD"));
+		foreach(string _key in SaveKeys) {
+			Assert.True(_saved.ContainsKey(_key), _key);
+		}
+		Assert.Equal("5", _saved["GVN"]);
+
+		GameRun.Restart();
+		Assert.Equal(2345, GameDataManager.getGoldBankSaveData());
+		Assert.Equal(12, GameDataManager.getGemBankSaveData());
+	}
+
+	[Fact]
+	public void J4_Reset_gives_first_run_values() {
+		GameRun.Start();
+		GameSystem.AddToBank(MissionRewardType.COIN, 500);
+		GameSystem.Instance.GameSave.SaveGame();
+		GameSystem.Instance.GameSave.RESET_ALL_GAME_DATA();
+		Engine.Run(2f);
+		AssertFirstRun();
+		Assert.Equal("", PlayerPrefs.GetString("MFSD"));
 	}
 }
