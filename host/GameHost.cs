@@ -18,7 +18,7 @@ public static class GameHost
 	public static void Boot() {
 		Engine.Reset();
 		Engine.SetScenes(Scenes);
-		Engine.SetSceneRoots("SplashScreenLoading", "Scenes/GameSystem", "Scenes/SplashLoader");
+		Engine.SetSceneRoots("SplashScreenLoading", "Scenes/GameSystem", "MultiLanguageSetting", "Scenes/SplashLoader");
 		Engine.SetSceneRoots("MainMenu", "Scenes/MainMenu");
 		Engine.SetSceneRoots("LoadingScene", "Scenes/LoadingScene");
 		Engine.SetSceneRoots("Shop", "Scenes/Shop");
@@ -28,7 +28,7 @@ public static class GameHost
 		Engine.SetSceneRoots("InGameZone_Frozen", "Scenes/InGameZone");
 		Engine.SetSceneRoots("InGameZone_CoralBay", "Scenes/InGameZone");
 		Engine.SetSceneRoots("Credit", "Scenes/Credit");
-		Engine.SetSceneRoots("InGameZone_Journey", "Scenes/InGameZone");
+		Engine.SetSceneRoots("InGameZone_Journey", "Scenes/InGameZone", "Scenes/Journey");
 		Engine.SetSceneRoots("InGameZone_Tutorial", "Scenes/InGameZone");
 		SceneManager.LoadScene(0);
 		Engine.Step();

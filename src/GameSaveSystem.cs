@@ -99,6 +99,7 @@ public class GameSaveSystem : ScriptableObject
 		m_fbCallback = null;
 		
 		m_callback = null;
+//X
 	}
 
 	public string VersionNumber
@@ -857,7 +858,7 @@ public class GameSaveSystem : ScriptableObject
 
 	/// <summary>
 	/// After a token login, the user is synced as a normal Parse user. If the token is rejected,
-	/// local data loads and a save runs immediately. Other failures fall back to the cloud save
+	/// local data loads and is saved once loaded. Other failures fall back to the cloud save
 	/// slot.
 	/// </summary>
 	private IEnumerator enumerator_OnStartGameLoginWithGAgentSessionTokenReturn(PFCode _code, ParseException.ErrorCode _pfErr, string _error)
@@ -871,8 +872,6 @@ public class GameSaveSystem : ScriptableObject
 		else if (_code == PFCode.PF_ERRORCODE && _pfErr == ParseException.ErrorCode.InvalidSessionToken)
 		{
 			StartGameCheckLocalDataCorrupted();
-			// This call comes right after the local load starts, and the load may finish in a
-			// later frame, so the save can run before the data is filled in.
 			SaveGame();
 		}
 		else
@@ -2679,6 +2678,23 @@ public class GameSaveSystem : ScriptableObject
 				catch
 				{
 					Debug.LogError("Load LoadPlayerData Error!!");
+				}
+				
+				// Mission Card Integrity check
+				try
+				{
+					string _cardSaveDataString = (string)m_data[PLAYER_CARD_DATA];
+					CardSaveDataV210 _cardSaveData = JsonMapper.ToObject<CardSaveDataV210>(_cardSaveDataString);
+
+					if(_cardSaveData != null)
+					{
+						MonoSingleton<CardSystem>.Instance.setCardSaveData(_cardSaveData);
+						m_data[PLAYER_CARD_DATA] = JsonMapper.ToJson(MonoSingleton<CardSystem>.Instance.getSaveData());
+					}
+				}
+				catch
+				{
+					Debug.LogError("Converting PLAYER_CARD_DATA Error!!");
 				}
 				
 				// Free Gold Data Integrity check

@@ -773,6 +773,8 @@ private static TimeSpan INTERVAL_SCORE = TimeSpan.FromMinutes(30);
         _queryList.Clear();
         yield return new WaitForFixedUpdate();
       }
+      m_locationCaceTime = DateTime.Now;
+      IsFriendListLoaded = true;
     }
     if (MainMenuControl.isInstanceReady)
     {

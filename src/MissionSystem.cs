@@ -419,7 +419,7 @@ public class MissionSystem
 
             case GlobalDefination.DailyMissionType.WEAPON:
                 newDailyMissionData.m_killTargetCount = 500;
-                randomIndex = (int)UnityEngine.Random.Range(0.0F, unlockMines.Count);
+                randomIndex = UnityEngine.Random.Range(0, unlockMines.Count);
 
                 newDailyMissionData.m_powerTypeForWeaponMission = unlockMines[randomIndex].Type;
 

@@ -259,6 +259,7 @@ public class PFAgent : MonoBehaviour
 			string _errorMsg = string.Empty;
 			ParseException.ErrorCode _pfErr;
 			PFCode _code = checkTaskComplete(tsk, out _pfErr, out _errorMsg);
+
 			
 			if(_callback != null)
 			{	_callback(_code,_pfErr, _errorMsg);

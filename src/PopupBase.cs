@@ -121,8 +121,8 @@ public class PopupBase : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Hides the popup without destroying it; a tween runs only for MOVE_TOP_CENTER, and the
-	/// callback fires after the slide.
+	/// Hides the popup without destroying it; MOVE_TOP_CENTER slides out first, and the callback
+	/// fires once it is hidden.
 	/// </summary>
 	public virtual void HideThePop(System.Action callbackOnHide = null) {
 		m_onHidepopCallback = callbackOnHide;
@@ -139,6 +139,7 @@ public class PopupBase : MonoBehaviour {
                 .UpdateType(Holoville.HOTween.UpdateType.TimeScaleIndependentUpdate)
             );
         }
+        else onHidePop();
 	}
 
 	/// <summary>

@@ -61,6 +61,10 @@ public class PopupPause : PopupSettings {
 		MonoSingleton<AudioManager>.Instance.TemporaryStopAllLoopSound ();
 	}
 
+	public override void OnBackPressed () {
+		Resume ();
+	}
+
 	public void Resume () {
 		m_pausedState = PopupPauseState.RESUME;
 		CloseThePop ();

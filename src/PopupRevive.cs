@@ -151,6 +151,7 @@ public class PopupRevive : PopupBase {
 
 	public void SetReviveValue (int gem) {
 		m_reviveValue = gem;
+		m_revivePair = gem * 2;
 		Util.Settk2dTextMesh (m_reviveValueText, gem.ToString ());
 	}
 

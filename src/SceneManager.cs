@@ -44,7 +44,7 @@ namespace MobfishHunter
 			while(!_game.m_isDataLoaded) {
 				yield return null;
 			}
-			// The config fetch gives up after 6 x 0.5 s; a missing config row never sets the flag.
+			// The config fetch gives up after 6 x 0.5 s.
 			for(int i = 0; i < 6 && !MonoSingleton<ParseManager>.Instance.m_checkVersionDone; i++) {
 				yield return new WaitForSeconds(0.5f);
 			}

@@ -3,7 +3,7 @@ using Holoville.HOTween;
 using static GlobalDefination;
 
 /// <summary>
-/// The weapon ring: one mine per weapon (SPIKE onwards, in PowerType order) spaced evenly round
+/// The weapon ring: one mine per weapon (NONE, the basic mine, onwards in PowerType order) spaced evenly round
 /// m_ring. The next/previous buttons send onNextMine/onPrevMine and turn the ring to the next
 /// unlocked mine; m_ringStopped is false while it turns.
 /// </summary>
@@ -20,7 +20,7 @@ public class WeaponSelectionRingController : MonoBehaviour
 
 	public void Init() {
 		for(int i = 0; i < m_mines.Length; i++) {
-			m_mines[i].init(i, (PowerType)(i + 1), gameObject);
+			m_mines[i].init(i, (PowerType)i, gameObject);
 		}
 		m_currentMineSelected = m_mines[0];
 	}

@@ -607,7 +607,8 @@ namespace UnityEngine
 					Debug.LogException(e);
 					_more = false;
 				}
-				if(c.m_done) {
+				// Stopped during this step (its object deactivated): one that ran to its end still finishes, as in Unity.
+				if(c.m_done && _more) {
 					return;
 				}
 				if(!_more) {

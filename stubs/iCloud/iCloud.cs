@@ -23,8 +23,15 @@ public static class iCloudStore
 {
 	public static event Action<iCloudDataChanged> onExternalChange;
 
+	// Handlers of objects gone with an earlier engine run (an earlier app start in this process) are dropped.
 	public static void RaiseExternalChange(iCloudDataChanged _changed) {
-		if (onExternalChange != null)
-			onExternalChange(_changed);
+		if (onExternalChange == null)
+			return;
+		foreach (Action<iCloudDataChanged> _handler in onExternalChange.GetInvocationList()) {
+			if (_handler.Target is UnityEngine.Object && (UnityEngine.Object)_handler.Target == null)
+				onExternalChange -= _handler;
+			else
+				_handler(_changed);
+		}
 	}
 }

@@ -1,0 +1,89 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// The native plug-in (J48) and the daily reminder (J49), from a running program.
+public class PluginTests
+{
+	// Runs the lines (or the action) with the console captured, as the device prints what the phone shows.
+	static string Printed(Action act, params string[] lines) {
+		TextWriter _old = Console.Out;
+		StringWriter _out = new StringWriter();
+		Console.SetOut(_out);
+		try {
+			act?.Invoke();
+			_out.Write(GameRun.Do(lines));
+		} finally {
+			Console.SetOut(_old);
+		}
+		return _out.ToString();
+	}
+
+	[Fact]
+	public void J48_Dialogs_return_the_typed_answer_and_toast_and_share_print() {
+		GameRun.Start();
+		AndroidDevice.OpenDialog = null;
+		PluginAgent _plugin = PluginAgent.Instance;
+		List<string> _answers = new List<string>();
+		string _shown = Printed(() => _plugin.callDialogBox("Quit", "Leave the game?", "Yes", "No", b => _answers.Add("two:" + b)), "no");
+		Assert.Contains("[Phone] dialog \"Quit\": Leave the game? [yes: Yes] [no: No]", _shown);
+		Printed(() => _plugin.callDialogBox("Quit", "Leave the game?", "Yes", "No", b => _answers.Add("two:" + b)), "yes", "yes");
+		_shown = Printed(() => _plugin.callDialogBox("Note", "Saved", "OK", () => _answers.Add("one")), "yes");
+		Assert.Contains("[Phone] dialog \"Note\": Saved [no: OK]", _shown);
+		Assert.Equal(new[] { "two:False", "two:True", "one" }, _answers);
+		Assert.Null(AndroidDevice.OpenDialog);
+
+		_shown = Printed(() => {
+			_plugin.callToast("Saved!");
+			_plugin.callShareDialog("Share", "Come and hunt", "https://example.com");
+		});
+		Assert.Contains("[Phone] toast: Saved!", _shown);
+		Assert.Contains("[Phone] share sheet \"Share\": Come and hunt [https://example.com]", _shown);
+	}
+
+	[Fact]
+	public void J48_Network_check_follows_the_device_and_offline_FB_login_says_no_internet() {
+		GameRun.Start();
+		AndroidDevice.OpenDialog = null;
+		Assert.True(PluginAgent.Instance.isNetworkAvailable);
+		GameRun.Do("offline", "pause", "resume");
+		Assert.False(PluginAgent.Instance.isNetworkAvailable);
+
+		string _shown = Printed(null, "tap Settings", "tap Login");
+		Assert.Contains("[Phone] dialog \"\": " + Language.Get("POP_MSG_INTERNET_DOWN", "in_game"), _shown);
+		Assert.DoesNotContain("[Facebook]", _shown);
+		Assert.Contains("dialog answered", Printed(null, "yes"));
+		Assert.False(GameSystem.Instance.isUIBlockingLayerOn);
+
+		bool? _reported = null;
+		PluginAgent.Instance.m_networkCallback = b => _reported = b;
+		GameRun.Do("online", "pause", "resume");
+		Assert.True(_reported);
+		Assert.True(PluginAgent.Instance.isNetworkAvailable);
+		Assert.Null(AndroidDevice.OpenDialog);
+	}
+
+	[Fact]
+	public void J49_Pause_schedules_the_1930_reminder_at_least_48h_ahead_and_resume_clears_it() {
+		GameRun.Start();
+		DateTime _before = DateTime.Now;
+		string _shown = Printed(null, "pause");
+		AndroidDevice.Notification _note = Assert.Single(AndroidDevice.Notifications);
+		DateTime _fire = new DateTime(long.Parse(PlayerPrefs.GetString("NOT_reward")));
+		Assert.Equal((1, "reward", 19, 30), (_note.Id, _note.Key, _fire.Hour, _fire.Minute));
+		Assert.InRange((_fire - _before).TotalHours, 48, 72);
+		Assert.InRange(_note.Seconds, (long)(_fire - DateTime.Now).TotalSeconds - 2, (long)(_fire - _before).TotalSeconds);
+		Assert.Contains("[Phone] notification #1 in " + _note.Seconds + " s: " + Language.Get("GAME_TITLE"), _shown);
+
+		GameRun.Do("resume");
+		Assert.Empty(AndroidDevice.Notifications);
+
+		GameSystem.Instance.ShowUIBlockProcessingLayer(true);
+		Assert.True(GameSystem.Instance.isUIBlockingLayerOn);
+		GameRun.Do("pause");
+		Assert.Empty(AndroidDevice.Notifications);
+		GameSystem.Instance.ShowUIBlockProcessingLayer(false);
+	}
+}

@@ -1,0 +1,43 @@
+using UnityEngine;
+using Xunit;
+
+public class TutorialTvTests
+{
+	[Fact]
+	public void J52_Tutorial_tv_slides_mine_fires_consumes_types_and_closes_once_eel_is_done() {
+		GameRun.Start();
+		AudioManager _audio = MonoSingleton<AudioManager>.Instance;
+		PopupTVUI _tv = (PopupTVUI)PopupSystem.Instance.OpenPop(PopupSystem.PopupWindowType.TUTORIAL_TV);
+		string _story = Language.Get("TUTORIAL_TV_MSG", "in_game");
+		Transform _mine = _tv.m_seaMineTransform;
+		Assert.Equal(2f, _mine.localPosition.y, 3);
+		Engine.Run(1f);
+		Assert.Equal(0f, _mine.localPosition.y, 1);
+		Assert.False(_tv.m_eagleWingBulletParentTransform.gameObject.activeSelf);
+		Assert.Equal("", _tv.m_storyText.text);
+
+		Engine.Run(0.6f);
+		Assert.True(_tv.m_eagleWingBulletParentTransform.gameObject.activeSelf);
+		Assert.Equal(Audio.SFX_WEAPON_WING, _audio.m_lastSoundEffect);
+
+		Engine.Run(0.4f);
+		string _typing = _tv.m_storyText.text;
+		Assert.True(_typing.Length > 0 && _typing.Length < _story.Length, _typing);
+		Assert.True(_tv.m_bubbleAnimator.activeSelf);
+		Assert.Contains(LoopAudio.SFX_LOOP_TEXT, _audio.m_loopSounds);
+
+		Engine.Run(0.5f);
+		Assert.Equal(_story, _tv.m_storyText.text);
+		Assert.DoesNotContain(LoopAudio.SFX_LOOP_TEXT, _audio.m_loopSounds);
+		Assert.Contains("TUTORIAL_TV(Clone)", GameRun.Do("tap Close", "screen"));
+		Assert.Equal(Audio.SFX_PICKUP_ELEC_ITEM, _audio.m_lastSoundEffect);
+		Assert.Equal("CoralBayItemConsume", _tv.m_powerItemAnimator.clipName);
+		Assert.Equal(-4f, _mine.localPosition.y, 2);
+		Assert.True(_tv.m_eelSprite.gameObject.activeSelf);
+		Assert.False(_tv.m_powerItemAnimator.gameObject.activeSelf);
+		Assert.Contains(LoopAudio.SFX_LOOP_ITEM_ELEC, _audio.m_loopSounds);
+
+		Assert.DoesNotContain("TUTORIAL_TV(Clone)", GameRun.Do("tap Close", "screen"));
+		Assert.DoesNotContain(LoopAudio.SFX_LOOP_ITEM_ELEC, _audio.m_loopSounds);
+	}
+}
