@@ -6,7 +6,7 @@ public static class Program
 	public static int Main(string[] args) {
 		GameHost.Boot();
 		// The splash loader's first seconds before the first typed line.
-		Engine.Run(3f);
+		Engine.Run(5f);
 		string _line;
 		while((_line = Console.ReadLine()) != null) {
 			if(!GameHost.Execute(_line, Console.Out)) {

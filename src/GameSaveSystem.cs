@@ -99,7 +99,7 @@ public class GameSaveSystem : ScriptableObject
 		m_fbCallback = null;
 		
 		m_callback = null;
-//X
+		iCloudStore.onExternalChange += iCloudDataExternalChanged;
 	}
 
 	public string VersionNumber
@@ -871,8 +871,9 @@ public class GameSaveSystem : ScriptableObject
 		}
 		else if (_code == PFCode.PF_ERRORCODE && _pfErr == ParseException.ErrorCode.InvalidSessionToken)
 		{
+			// Saved once the load has filled in the data.
+			m_saveOnceLoaded = true;
 			StartGameCheckLocalDataCorrupted();
-			SaveGame();
 		}
 		else
 		{

@@ -259,7 +259,7 @@ public class PFAgent : MonoBehaviour
 			string _errorMsg = string.Empty;
 			ParseException.ErrorCode _pfErr;
 			PFCode _code = checkTaskComplete(tsk, out _pfErr, out _errorMsg);
-
+			if(_code == PFCode.PF_ERRORCODE && _pfErr == ParseException.ErrorCode.AccountAlreadyLinked) _code = PFCode.USER_ALREADY_LINKED;
 			
 			if(_callback != null)
 			{	_callback(_code,_pfErr, _errorMsg);

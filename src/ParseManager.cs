@@ -107,7 +107,7 @@ public class ParseManager : MonoSingleton<ParseManager>
 		// count reaching the limit means the task never completed within the wait window.
 		if ( count < CONFIG_WAIT_COUNT )
 		{
-			if (PFAgent.checkTaskComplete(tsk, out _pErr, out _errorMsg) == PFCode.SUCC)
+			if (PFAgent.checkTaskComplete(tsk, out _pErr, out _errorMsg) == PFCode.SUCC && tsk.Result != null)
 			{
 				var data = tsk.Result.Get<string>("Data");
 

@@ -43,14 +43,14 @@ public class CollectionTests
 		int _gold = GameDataManager.getGoldBankSaveData();
 		OpenCollection();
 
-		// The first tab shows the first zone: its seven fish, unlocked ones first, then the final reward.
+		// The first tab shows the first zone: its fifteen fish, unlocked ones first, then the final reward.
 		Assert.NotNull(Obj("CoralBayList"));
 		Assert.Null(Obj("HazardList"));
 		Transform _items = Obj("CoralBayList/Items").transform;
-		Assert.Equal(8, _items.childCount);
+		Assert.Equal(16, _items.childCount);
 		Assert.Equal("z1_C_001S", _items.GetChild(0).Find("FishSprite").GetComponent<tk2dSprite>().spriteName);
 		Assert.Equal("z1_R_001M", _items.GetChild(1).Find("FishSprite").GetComponent<tk2dSprite>().spriteName);
-		Assert.NotNull(_items.GetChild(7).GetComponent<CollectionFinalReward>());
+		Assert.NotNull(_items.GetChild(15).GetComponent<CollectionFinalReward>());
 		Transform _common = Card("CoralBayList", "z1_C_001S"), _rare = Card("CoralBayList", "z1_R_001M"), _locked = Card("CoralBayList", "z1_U_001L");
 		// Kills past the second star's target (50): claim 100 gold; one star shown.
 		Assert.True(_common.Find("Identity/ClaimPart").gameObject.activeSelf);
@@ -97,22 +97,22 @@ public class CollectionTests
 	public void J42_End_button_counts_up_queues_zone_complete_and_tap_opens_collection_info() {
 		GameRun.Start();
 		Dictionary<string, FishCollection> _kills = GameDataManager.getFishKillDataFromMap(GameMap.CORALBAY);
-		foreach(string _fish in FishManager.Instance.getZoneFishData(GameMap.CORALBAY).Keys.Take(5)) {
+		foreach(string _fish in FishManager.Instance.getZoneFishData(GameMap.CORALBAY).Keys.Take(13)) {
 			_kills[_fish] = new FishCollection { Kill = 1 };
 		}
 		EndUICollectionButton _button = Object.Instantiate(Resources.Load("Collection/EndUICollectionButton") as GameObject).GetComponent<EndUICollectionButton>();
 		_button.init(GameMap.CORALBAY);
-		_button.setInitialFishTypeCount(_kills.Count, 7);
-		Assert.Equal("5/7", _button.m_textMesh.text);
+		_button.setInitialFishTypeCount(_kills.Count, 15);
+		Assert.Equal("13/15", _button.m_textMesh.text);
 		// The last two fish of the zone make it complete.
-		foreach(string _fish in FishManager.Instance.getZoneFishData(GameMap.CORALBAY).Keys.Skip(5)) {
+		foreach(string _fish in FishManager.Instance.getZoneFishData(GameMap.CORALBAY).Keys.Skip(13)) {
 			_kills[_fish] = new FishCollection { Kill = 1 };
 		}
 		_button.checkisUnlocked();
 		bool _done = false;
 		_button.addNewFishTypeCount(() => _done = true);
-		Engine.Run(0.2f);
-		Assert.Equal("6/7", _button.m_textMesh.text);
+		Engine.Run(0.1f);
+		Assert.Equal("14/15", _button.m_textMesh.text);
 		Engine.Run(1f);
 		Assert.Equal(Language.Get("UI_ACHIEVE", "in_game"), _button.m_textMesh.text);
 		Assert.False(_button.m_lock.gameObject.activeSelf);

@@ -15,6 +15,8 @@ public static class GameRun
 		Directory.CreateDirectory(DataDir);
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
 		Engine.Reset();
+		// A new process: GameSystem's static pause flag starts off.
+		GameSystem.setResume(false);
 		prepareData?.Invoke(DataDir);
 		GameHost.Boot();
 		Engine.Run(5f);
