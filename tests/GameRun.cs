@@ -15,8 +15,9 @@ public static class GameRun
 		Directory.CreateDirectory(DataDir);
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
 		Engine.Reset();
-		// A new process: GameSystem's static pause flag starts off.
+		// A new process: GameSystem's static pause flag starts off and no native dialog is open.
 		GameSystem.setResume(false);
+		AndroidDevice.OpenDialog = null;
 		prepareData?.Invoke(DataDir);
 		GameHost.Boot();
 		Engine.Run(5f);

@@ -24,7 +24,6 @@ public class PluginTests
 	[Fact]
 	public void J48_Dialogs_return_the_typed_answer_and_toast_and_share_print() {
 		GameRun.Start();
-		AndroidDevice.OpenDialog = null;
 		PluginAgent _plugin = PluginAgent.Instance;
 		List<string> _answers = new List<string>();
 		string _shown = Printed(() => _plugin.callDialogBox("Quit", "Leave the game?", "Yes", "No", b => _answers.Add("two:" + b)), "no");
@@ -46,7 +45,6 @@ public class PluginTests
 	[Fact]
 	public void J48_Network_check_follows_the_device_and_offline_FB_login_says_no_internet() {
 		GameRun.Start();
-		AndroidDevice.OpenDialog = null;
 		Assert.True(PluginAgent.Instance.isNetworkAvailable);
 		GameRun.Do("offline", "pause", "resume");
 		Assert.False(PluginAgent.Instance.isNetworkAvailable);
