@@ -2,8 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Music and sound switches (kept in PlayerPrefs) and what would be playing. There is no sound
-/// output: the state is kept in the public fields so it can be observed.
+/// Music and sound switches (kept in PlayerPrefs). There is no sound output.
 /// </summary>
 public class AudioManager : MonoSingleton<AudioManager>
 {
@@ -14,11 +13,8 @@ public class AudioManager : MonoSingleton<AudioManager>
 	public bool m_bgmOnOff;
 	public bool m_sfxOnOff;
 
-	public Music m_currentBGM;
-	public bool m_isBGMPlaying;
 	public Audio m_lastSoundEffect;
 	public List<LoopAudio> m_loopSounds;
-	public bool m_isLoopPaused;
 
 	protected override void init()
 	{
@@ -40,18 +36,14 @@ public class AudioManager : MonoSingleton<AudioManager>
 
 	public void setBGMDirectly(Music _music)
 	{
-		m_currentBGM = _music;
-		m_isBGMPlaying = m_bgmOnOff;
 	}
 
 	public void PlayBGM(bool _fade, float _time)
 	{
-		m_isBGMPlaying = m_bgmOnOff;
 	}
 
 	public void StopBGM(bool _fade, float _time = 0f)
 	{
-		m_isBGMPlaying = false;
 	}
 
 	public void ToggleBGM()
@@ -59,18 +51,13 @@ public class AudioManager : MonoSingleton<AudioManager>
 		m_bgmOnOff = !m_bgmOnOff;
 		PlayerPrefs.SetInt(BGM_KEY, m_bgmOnOff ? 1 : 0);
 		PlayerPrefs.Save();
-		m_isBGMPlaying = m_bgmOnOff;
 	}
 
-	/// <summary>
-	/// Switching sound back on also resumes the looping sounds.
-	/// </summary>
 	public void ToggleSFX()
 	{
 		m_sfxOnOff = !m_sfxOnOff;
 		PlayerPrefs.SetInt(SFX_KEY, m_sfxOnOff ? 1 : 0);
 		PlayerPrefs.Save();
-		m_isLoopPaused = false;
 	}
 
 	public void PlaySoundEffect(Audio _audio)
@@ -95,19 +82,13 @@ public class AudioManager : MonoSingleton<AudioManager>
 	public void StopAllLoopSound()
 	{
 		m_loopSounds.Clear();
-		m_isLoopPaused = false;
 	}
 
-	/// <summary>
-	/// Pauses the looping sounds (game paused); ResumeAllLoopSound goes on with them.
-	/// </summary>
 	public void TemporaryStopAllLoopSound()
 	{
-		m_isLoopPaused = true;
 	}
 
 	public void ResumeAllLoopSound()
 	{
-		m_isLoopPaused = false;
 	}
 }

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// Credit scene: Home (back key or the home button) returns to the main menu's map.
 /// </summary>

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// In-game scenes' UI start: play runs unpaused (a pause's home leaves IsPaused set) and the
 /// player shows its look.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using static GlobalDefination;
 
 /// <summary>
 /// Main menu scene: starts the map page, the weapon (boost) page and the background map, and shows

@@ -18,7 +18,7 @@ public class ShopListPremiumNonConsumableItem : MonoBehaviour {
 		m_data = _data;
 	}
 
-	public void updateData() {
+	public virtual void updateData() {
 		Util.Settk2dTextMesh(m_txtName, Language.Get(m_data.type.ToString(), "shop"));
 		Util.Settk2dTextMesh(m_txtPrice, ShopSystem.Instance.getPriceForIAP(ShopType.PREMIUM, m_data.identifier));
 	}

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// Shop scene: the premium tab's rows and the way home (to the weapon page when the shop was opened
 /// from it, else to the map).

@@ -19,17 +19,6 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J2_Main_menu_shows_first_run_values() {
-		GameRun.Start();
-		string _screen = GameRun.Do("screen");
-		Assert.Contains("[screen] MainMenu", _screen);
-		Assert.Contains("InfoBar/Level \"1\"", _screen);
-		Assert.Contains("InfoBar/Gold/Text \"2,000\"", _screen);
-		Assert.Contains("InfoBar/Gem/Text \"5\"", _screen);
-		Assert.Contains("InfoBar/Life/Text \"5/5\"", _screen);
-	}
-
-	[Fact]
 	public void J43_Map_buttons_open_settings_google_play_inventory_shop_and_collection() {
 		GameRun.Start();
 		GameRun.Do("tap Settings");

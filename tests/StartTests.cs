@@ -22,8 +22,14 @@ public class StartTests
 	public void J1_J2_First_start_reaches_main_menu_with_first_run_values() {
 		GameRun.Start();
 		Assert.True(GameSystem.Instance.m_isDataLoaded);
-		Assert.Equal("MainMenu", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
 		AssertFirstRun();
+		// The main menu's toolkits show them.
+		string _screen = GameRun.Do("screen");
+		Assert.Contains("[screen] MainMenu", _screen);
+		Assert.Contains("InfoBar/Level \"1\"", _screen);
+		Assert.Contains("InfoBar/Gold/Text \"2,000\"", _screen);
+		Assert.Contains("InfoBar/Gem/Text \"5\"", _screen);
+		Assert.Contains("InfoBar/Life/Text \"5/5\"", _screen);
 	}
 
 	[Fact]

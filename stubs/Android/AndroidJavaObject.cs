@@ -6,10 +6,7 @@ namespace UnityEngine
 {
 	public class AndroidJavaObject
 	{
-		private readonly string m_className;
-
 		public AndroidJavaObject(string className, params object[] args) {
-			m_className = className;
 		}
 
 		public void Call(string methodName, params object[] args) {
@@ -27,12 +24,11 @@ namespace UnityEngine
 		public class Dialog
 		{
 			public string Title, Body, Yes, No, Target;
-			public bool Cancellable;
 		}
 
 		public class Notification
 		{
-			public string Title, Message, Key, Icon;
+			public string Title, Message, Key;
 			public long Seconds;
 			public int Id;
 		}
@@ -44,7 +40,7 @@ namespace UnityEngine
 		internal static object Call(string _method, object[] _args) {
 			switch (_method) {
 			case "callDialog":
-				OpenDialog = new Dialog { Title = (string)_args[0], Body = (string)_args[1], Yes = (string)_args[2], No = (string)_args[3], Target = (string)_args[4], Cancellable = (bool)_args[5] };
+				OpenDialog = new Dialog { Title = (string)_args[0], Body = (string)_args[1], Yes = (string)_args[2], No = (string)_args[3], Target = (string)_args[4] };
 				Debug.Log("[Phone] dialog \"" + OpenDialog.Title + "\": " + OpenDialog.Body + (OpenDialog.Yes != null ? " [yes: " + OpenDialog.Yes + "]" : "") + (OpenDialog.No != null ? " [no: " + OpenDialog.No + "]" : ""));
 				break;
 			case "callToast":
@@ -54,7 +50,7 @@ namespace UnityEngine
 				Debug.Log("[Phone] share sheet \"" + _args[0] + "\": " + _args[1] + " [" + _args[2] + "]");
 				break;
 			case "setNotification":
-				Notification _note = new Notification { Title = (string)_args[0], Message = (string)_args[1], Seconds = (long)_args[2], Key = (string)_args[3], Id = (int)_args[4], Icon = (string)_args[5] };
+				Notification _note = new Notification { Title = (string)_args[0], Message = (string)_args[1], Seconds = (long)_args[2], Key = (string)_args[3], Id = (int)_args[4] };
 				Notifications.RemoveAll(_n => _n.Id == _note.Id);
 				Notifications.Add(_note);
 				Debug.Log("[Phone] notification #" + _note.Id + " in " + _note.Seconds + " s: " + _note.Title + " - " + _note.Message);

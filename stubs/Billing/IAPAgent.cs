@@ -52,7 +52,6 @@ public class IAPAgent
 
 	public bool isShopInit { get; private set; }
 	public bool isShopLoaded { get; private set; }
-	private string m_userId;
 
 	public void init(Action<IAPCode, string> _callback) {
 		isShopInit = true;
@@ -101,10 +100,8 @@ public class IAPAgent
 	}
 
 	public void setUserId(string _userId) {
-		m_userId = _userId;
 	}
 
 	public void clearUserId() {
-		m_userId = null;
 	}
 }

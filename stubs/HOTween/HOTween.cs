@@ -53,7 +53,6 @@ namespace Holoville.HOTween {
 
 		public TweenParms Ease(EaseType p_easeType) { ease = p_easeType; return this; }
 		public TweenParms Delay(float p_delay) { delay = p_delay; return this; }
-		public TweenParms Loops(int p_loops) { loops = p_loops; return this; }
 		public TweenParms Loops(int p_loops, LoopType p_loopType) { loops = p_loops; loopType = p_loopType; return this; }
 		public TweenParms UpdateType(UpdateType p_updateType) { updateType = p_updateType; return this; }
 		public TweenParms TimeScale(float p_timeScale) { timeScale = p_timeScale; return this; }

@@ -6,7 +6,7 @@ using UnityEngine;
 
 public enum LanguageCode
 {
-	EN, DE, ES, FR, IT, JA, KO, PT, RU, ZH
+	EN, DE
 }
 
 public class LanguageSettings

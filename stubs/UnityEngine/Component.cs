@@ -59,13 +59,11 @@ namespace UnityEngine
 				}
 			}
 		}
-		public bool isActiveAndEnabled => m_enabled && m_gameObject != null && m_gameObject.activeInHierarchy;
 	}
 
 	public class Collider : Component
 	{
 		public bool enabled { get; set; } = true;
-		public bool isTrigger { get; set; }
 		public Rigidbody attachedRigidbody {
 			get {
 				for(Transform _t = transform; _t != null; _t = _t.m_parent) {
@@ -92,11 +90,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class Rigidbody : Component
-	{
-		public bool isKinematic { get; set; }
-		public bool useGravity { get; set; } = true;
-	}
+	public class Rigidbody : Component { }
 
 	public class ParticleSystem : Component
 	{

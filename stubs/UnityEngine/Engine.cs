@@ -12,19 +12,9 @@ namespace UnityEngine
 		public const float FrameTime = 1f / 60f;
 		internal enum Wait { Frame, Seconds, EndOfFrame, Fixed, Child, Starting }
 
-		class Invocation
-		{
-			public MonoBehaviour owner;
-			public string method;
-			public double due;
-			public float repeat;
-			public int frame;
-		}
-
 		static readonly List<GameObject> s_objects = new List<GameObject>();
 		static readonly List<ScriptableObject> s_assets = new List<ScriptableObject>();
 		static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
-		static readonly List<Invocation> s_invokes = new List<Invocation>();
 		static readonly List<Object> s_pendingDestroy = new List<Object>();
 		static readonly Dictionary<(Type, string, int), MethodInfo> s_methods = new Dictionary<(Type, string, int), MethodInfo>();
 		static readonly Dictionary<string, string[]> s_sceneRoots = new Dictionary<string, string[]>();
@@ -38,9 +28,8 @@ namespace UnityEngine
 		internal static float s_timeScale = 1f;
 		internal static int s_frameCount, s_fixedCount;
 		internal static bool s_inFixed;
-		internal static HashSet<KeyCode> s_keysDown = new HashSet<KeyCode>(), s_keysUp = new HashSet<KeyCode>();
-		static HashSet<KeyCode> s_keysPending = new HashSet<KeyCode>(), s_keysLast = new HashSet<KeyCode>();
-		internal static int s_screenWidth = 1080, s_screenHeight = 1920;
+		internal static HashSet<KeyCode> s_keysDown = new HashSet<KeyCode>();
+		static HashSet<KeyCode> s_keysPending = new HashSet<KeyCode>();
 		internal static bool s_quitRequested;
 
 		public static NetworkReachability Reachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
@@ -57,7 +46,6 @@ namespace UnityEngine
 			s_objects.Clear();
 			s_assets.Clear();
 			s_coroutines.Clear();
-			s_invokes.Clear();
 			s_pendingDestroy.Clear();
 			s_contacts.Clear();
 			s_sceneRoots.Clear();
@@ -67,11 +55,7 @@ namespace UnityEngine
 			s_timeScale = 1f;
 			s_frameCount = s_fixedCount = 0;
 			s_keysDown.Clear();
-			s_keysUp.Clear();
 			s_keysPending.Clear();
-			s_keysLast.Clear();
-			s_screenWidth = 1080;
-			s_screenHeight = 1920;
 			Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			s_quitRequested = false;
 			PlayerPrefs.ClearCache();
@@ -79,10 +63,6 @@ namespace UnityEngine
 
 		public static void SetScenes(params string[] namesInBuildOrder) { s_scenes = namesInBuildOrder.ToArray(); }
 		public static void SetSceneRoots(string sceneName, params string[] resourcePaths) { s_sceneRoots[sceneName] = resourcePaths.ToArray(); }
-		public static void SetScreen(int w, int h) {
-			s_screenWidth = w;
-			s_screenHeight = h;
-		}
 		public static void PressKey(KeyCode key) { s_keysPending.Add(key); }
 
 		public static void Run(float seconds) {
@@ -112,7 +92,6 @@ namespace UnityEngine
 				s_frameCount++;
 				s_time += FrameTime * s_timeScale;
 				s_unscaledTime += FrameTime;
-				s_keysUp = s_keysLast;
 				s_keysDown = s_keysPending;
 				s_keysPending = new HashSet<KeyCode>();
 				if(s_pendingScene >= 0) {
@@ -131,7 +110,6 @@ namespace UnityEngine
 						Advance(_c);
 					}
 				}
-				RunInvokes();
 				Pass(2);
 				s_endOfFrame = true;
 				foreach(Coroutine _c in s_coroutines.ToArray()) {
@@ -147,9 +125,7 @@ namespace UnityEngine
 						DestroyNow(_o);
 					}
 				}
-				s_keysLast = s_keysDown;
 				s_keysDown = new HashSet<KeyCode>();
-				s_keysUp = new HashSet<KeyCode>();
 			} finally {
 				s_inStep = s_endOfFrame = false;
 			}
@@ -324,19 +300,10 @@ namespace UnityEngine
 			return _so;
 		}
 
-		internal static Component AddComponent(GameObject go, Type type, bool requirements) {
+		internal static Component AddComponent(GameObject go, Type type) {
 			if(type == null || !typeof(Component).IsAssignableFrom(type) || type.IsAbstract || type == typeof(Transform)) {
 				Debug.LogError("AddComponent asking for invalid type " + type);
 				return null;
-			}
-			if(requirements) {
-				foreach(RequireComponent _r in type.GetCustomAttributes(typeof(RequireComponent), true)) {
-					foreach(Type _t in new[] { _r.m_Type0, _r.m_Type1, _r.m_Type2 }) {
-						if(_t != null && go.GetComponent(_t) == null) {
-							go.AddComponent(_t);
-						}
-					}
-				}
 			}
 			Component _c = (Component)Activator.CreateInstance(type, true);
 			_c.m_gameObject = go;
@@ -356,7 +323,7 @@ namespace UnityEngine
 			_go.m_dontDestroy = true;
 		}
 
-		internal static Object Instantiate(Object original, Transform parent, bool worldStays, Vector3? position, Quaternion? rotation, bool cloneName) {
+		internal static Object Instantiate(Object original, bool cloneName) {
 			if((object)original == null || original.m_destroyed) {
 				throw new ArgumentException("The Object you want to instantiate is null.");
 			}
@@ -380,22 +347,13 @@ namespace UnityEngine
 				_t.localPosition = _src.m_transform.position;
 				_t.localRotation = _src.m_transform.rotation;
 			}
-			if(position.HasValue) {
-				_t.localPosition = position.Value;
-				_t.localRotation = rotation.Value;
+			List<GameObject> _all = new List<GameObject>();
+			Collect(_clone, _all);
+			foreach(GameObject _go in _all) {
+				_go.m_live = true;
+				s_objects.Add(_go);
 			}
-			if(parent != null) {
-				_t.SetParent(parent, position.HasValue || worldStays);
-			}
-			if(parent == null || parent.m_gameObject.m_live) {
-				List<GameObject> _all = new List<GameObject>();
-				Collect(_clone, _all);
-				foreach(GameObject _go in _all) {
-					_go.m_live = true;
-					s_objects.Add(_go);
-				}
-				Refresh(_clone);
-			}
+			Refresh(_clone);
 			if(original is Component _oc) {
 				int _k = _src.m_components.Where(c => c.GetType() == _oc.GetType()).ToList().IndexOf(_oc);
 				return _clone.m_components.Where(c => c.GetType() == _oc.GetType()).ElementAtOrDefault(_k);
@@ -488,7 +446,6 @@ namespace UnityEngine
 
 		// ---- scenes ----
 
-		internal static int SceneCount => s_scenes.Length;
 		internal static string SceneName(int index) { return index >= 0 && index < s_scenes.Length ? s_scenes[index] : ""; }
 
 		internal static void LoadScene(int index) {
@@ -523,7 +480,7 @@ namespace UnityEngine
 					if(_prefab == null) {
 						Debug.LogWarning("[Engine] scene " + s_scenes[_index] + ": no prefab Resources/" + _path);
 					} else {
-						Instantiate(_prefab, null, false, null, null, false);
+						Instantiate(_prefab, false);
 					}
 				}
 			}
@@ -581,9 +538,9 @@ namespace UnityEngine
 			}
 		}
 
-		// ---- coroutines and Invoke ----
+		// ---- coroutines ----
 
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string method) {
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine) {
 			if(routine == null) {
 				Debug.LogError("Coroutine couldn't be started: the routine is null");
 				return null;
@@ -592,7 +549,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			Coroutine _c = new Coroutine { m_owner = owner, m_routine = routine, m_method = method };
+			Coroutine _c = new Coroutine { m_owner = owner, m_routine = routine };
 			s_coroutines.Add(_c);
 			Advance(_c);
 			return _c;
@@ -682,37 +639,6 @@ namespace UnityEngine
 			s_coroutines.Remove(c);
 			if(c.m_waitOn != null && c.m_waitOn.m_nested && !c.m_waitOn.m_done) {
 				Stop(c.m_waitOn);
-			}
-		}
-
-		internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat) {
-			s_invokes.Add(new Invocation { owner = owner, method = method, due = s_time + time, repeat = repeat, frame = s_frameCount + 1 });
-		}
-
-		internal static void CancelInvoke(MonoBehaviour owner, string method) {
-			s_invokes.RemoveAll(i => ReferenceEquals(i.owner, owner) && (method == null || i.method == method));
-		}
-
-		internal static bool IsInvoking(MonoBehaviour owner, string method) {
-			return s_invokes.Any(i => ReferenceEquals(i.owner, owner) && i.method == method);
-		}
-
-		static void RunInvokes() {
-			foreach(Invocation _i in s_invokes.ToArray()) {
-				if(_i.owner.m_destroyed) {
-					s_invokes.Remove(_i);
-					continue;
-				}
-				if(_i.frame > s_frameCount || s_time + 1e-6 < _i.due || !s_invokes.Contains(_i)) {
-					continue;
-				}
-				if(_i.repeat > 0f) {
-					_i.due += _i.repeat;
-					_i.frame = s_frameCount + 1;
-				} else {
-					s_invokes.Remove(_i);
-				}
-				Send(_i.owner, _i.method);
 			}
 		}
 	}

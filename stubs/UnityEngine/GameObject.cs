@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Newtonsoft.Json.Linq;
 
 namespace UnityEngine
@@ -22,7 +21,6 @@ namespace UnityEngine
 		internal string m_prefabPath;
 		string m_tag = "Untagged";
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name, params Type[] components) {
 			this.name = name;
 			m_transform = new Transform();
@@ -53,7 +51,7 @@ namespace UnityEngine
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 		public Component AddComponent(Type componentType) {
-			Component _c = Engine.AddComponent(this, componentType, true);
+			Component _c = Engine.AddComponent(this, componentType);
 			if(_c is Behaviour _b) {
 				Engine.RefreshBehaviour(_b);
 			}
@@ -92,7 +90,6 @@ namespace UnityEngine
 		}
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return Descendants(includeInactive).SelectMany(g => g.GetComponents<T>()).ToArray(); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return Descendants(includeInactive).SelectMany(g => g.GetComponents(type)).ToArray(); }
 		public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }
 		public Component GetComponentInParent(Type type) {
 			for(Transform _t = m_transform; _t != null; _t = _t.m_parent) {
@@ -155,7 +152,5 @@ namespace UnityEngine
 			return Engine.LiveObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
 		}
 		public static GameObject FindGameObjectWithTag(string tag) { return Engine.LiveObjects().FirstOrDefault(g => g.m_tag == tag && g.activeInHierarchy); }
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-		public static GameObject[] FindGameObjectsWithTag(string tag) { return Engine.LiveObjects().Where(g => g.m_tag == tag && g.activeInHierarchy).ToArray(); }
 	}
 }

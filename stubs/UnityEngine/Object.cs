@@ -16,9 +16,7 @@ namespace UnityEngine
 		public string name { get { return GetName(); } set { SetName(value); } }
 		internal virtual string GetName() { return m_name; }
 		internal virtual void SetName(string value) { m_name = value; }
-		public int GetInstanceID() { return m_id; }
 
-		static bool IsNull(Object o) { return (object)o == null || o.m_destroyed; }
 		public static bool operator ==(Object a, Object b) {
 			bool an = (object)a == null, bn = (object)b == null;
 			if(an && bn) {
@@ -33,7 +31,6 @@ namespace UnityEngine
 			return ReferenceEquals(a, b);
 		}
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
-		public static implicit operator bool(Object o) { return !IsNull(o); }
 		public override bool Equals(object other) { return other is Object o ? this == o : other == null && m_destroyed; }
 		public override int GetHashCode() { return m_id; }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
@@ -42,16 +39,8 @@ namespace UnityEngine
 		public static void DestroyImmediate(Object obj) { Engine.Destroy(obj, true); }
 		public static void DontDestroyOnLoad(Object target) { Engine.DontDestroyOnLoad(target); }
 
-		public static Object Instantiate(Object original) { return Engine.Instantiate(original, null, false, null, null, true); }
-		public static Object Instantiate(Object original, Transform parent) { return Engine.Instantiate(original, parent, false, null, null, true); }
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) { return Engine.Instantiate(original, parent, instantiateInWorldSpace, null, null, true); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Engine.Instantiate(original, null, false, position, rotation, true); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Engine.Instantiate(original, parent, false, position, rotation, true); }
+		public static Object Instantiate(Object original) { return Engine.Instantiate(original, true); }
 		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Instantiate((Object)original, parent, worldPositionStays); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Instantiate((Object)original, position, rotation, parent); }
 
 		public static Object[] FindObjectsOfType(Type type) {
 			List<Object> _found = new List<Object>();
@@ -71,7 +60,6 @@ namespace UnityEngine
 			return _found.ToArray();
 		}
 		public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
-		public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 	}
 
@@ -89,8 +77,6 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		readonly byte[] m_bytes;
-		public TextAsset() : this("") { }
-		public TextAsset(string text) { m_bytes = Encoding.UTF8.GetBytes(text ?? ""); }
 		internal TextAsset(byte[] bytes) { m_bytes = bytes; }
 		public string text {
 			get {
@@ -98,7 +84,6 @@ namespace UnityEngine
 				return _bom ? Encoding.UTF8.GetString(m_bytes, 3, m_bytes.Length - 3) : Encoding.UTF8.GetString(m_bytes);
 			}
 		}
-		public byte[] bytes => m_bytes;
 		public override string ToString() { return text; }
 	}
 }

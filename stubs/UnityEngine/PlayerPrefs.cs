@@ -21,9 +21,6 @@ namespace UnityEngine
 							case JTokenType.Integer:
 								s_data[_p.Name] = (int)_p.Value;
 								break;
-							case JTokenType.Float:
-								s_data[_p.Name] = (float)_p.Value;
-								break;
 							case JTokenType.Null:
 								s_data[_p.Name] = null;
 								break;
@@ -41,15 +38,10 @@ namespace UnityEngine
 		internal static void ClearCache() { s_data = null; }
 
 		public static void SetInt(string key, int value) { Data[key] = value; }
-		public static void SetFloat(string key, float value) { Data[key] = value; }
 		public static void SetString(string key, string value) { Data[key] = value; }
-		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue) { return Data.TryGetValue(key, out object _v) && _v is int _i ? _i : defaultValue; }
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
-		public static float GetFloat(string key, float defaultValue) { return Data.TryGetValue(key, out object _v) && _v is float _f ? _f : defaultValue; }
 		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { return Data.TryGetValue(key, out object _v) && (_v == null || _v is string) ? (string)_v : defaultValue; }
-		public static bool HasKey(string key) { return Data.ContainsKey(key); }
 		public static void DeleteKey(string key) { Data.Remove(key); }
 		public static void DeleteAll() { Data.Clear(); }
 

@@ -48,15 +48,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
-		public static Object Load(string path, Type systemTypeInstance) {
-			Object _o = Load(path);
-			if(_o == null || systemTypeInstance.IsInstanceOfType(_o)) {
-				return _o;
-			}
-			return _o is GameObject _go && typeof(Component).IsAssignableFrom(systemTypeInstance) ? _go.GetComponent(systemTypeInstance) : null;
-		}
-
 		static Object LoadFile(string file, string path, string name) {
 			switch(Path.GetExtension(file)) {
 			case ".prefab":
@@ -139,7 +130,7 @@ namespace UnityEngine
 						Debug.LogWarning("[Resources] " + path + ": unknown component " + _p.Name);
 						continue;
 					}
-					Component _c = _go.m_components.FirstOrDefault(c => c.GetType() == _type) ?? Engine.AddComponent(_go, _type, true);
+					Component _c = _go.m_components.FirstOrDefault(c => c.GetType() == _type) ?? Engine.AddComponent(_go, _type);
 					if(_c != null && _p.Value is JObject _fields) {
 						pending.Add((_c, _fields));
 					}
@@ -323,7 +314,7 @@ namespace UnityEngine
 			map[src.m_transform] = _go.m_transform;
 			foreach(Component _c in src.m_components) {
 				if(!(_c is Transform)) {
-					Component _n = Engine.AddComponent(_go, _c.GetType(), false);
+					Component _n = Engine.AddComponent(_go, _c.GetType());
 					map[_c] = _n;
 					pairs.Add((_c, _n));
 				}

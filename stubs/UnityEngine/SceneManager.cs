@@ -7,12 +7,10 @@ namespace UnityEngine.SceneManagement
 		internal Scene(int index) { m_index = index; }
 		public string name => Engine.SceneName(m_index);
 		public int buildIndex => m_index;
-		public bool IsValid() { return m_index >= 0; }
 	}
 
 	public static class SceneManager
 	{
-		public static int sceneCountInBuildSettings => Engine.SceneCount;
 		// Applied at the start of the next frame, as Unity does.
 		public static void LoadScene(string sceneName) { Engine.LoadScene(sceneName); }
 		public static void LoadScene(int sceneBuildIndex) { Engine.LoadScene(sceneBuildIndex); }

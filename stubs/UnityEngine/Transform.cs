@@ -39,20 +39,16 @@ namespace UnityEngine
 			return Divide(Quaternion.Inverse(m_localRotation) * (_q - m_localPosition), m_localScale);
 		}
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 		static Vector3 Divide(Vector3 v, Vector3 s) {
 			return new Vector3(s.x == 0f ? 0f : v.x / s.x, s.y == 0f ? 0f : v.y / s.y, s.z == 0f ? 0f : v.z / s.z);
 		}
 
 		public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
 		public void Translate(Vector3 translation, Space relativeTo) {
 			position += relativeTo == Space.World ? translation : TransformDirection(translation);
 		}
-		public void Rotate(Vector3 eulers) { m_localRotation = m_localRotation * Quaternion.Euler(eulers); }
 
 		public Transform parent { get { return m_parent; } set { SetParent(value, true); } }
-		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays) {
 			if(ReferenceEquals(p, m_parent)) {
 				return;
@@ -94,14 +90,6 @@ namespace UnityEngine
 		}
 		public int childCount => m_children.Count;
 		public Transform GetChild(int index) { return m_children[index]; }
-		public bool IsChildOf(Transform p) {
-			for(Transform _t = this; _t != null; _t = _t.m_parent) {
-				if(_t == p) {
-					return true;
-				}
-			}
-			return false;
-		}
 		public Transform Find(string path) {
 			Transform _t = this;
 			foreach(string _name in path.Split('/')) {

@@ -7,11 +7,6 @@ public abstract class tk2dBaseSprite : MonoBehaviour {
 	public Color color = Color.white;
 	public Vector3 scale = Vector3.one;
 
-	public tk2dSpriteCollectionData Collection {
-		get { return collection; }
-		set { collection = value; }
-	}
-
 	public bool SetSprite(string name) {
 		spriteName = name;
 		return true;
@@ -42,7 +37,6 @@ public class tk2dClippedSprite : tk2dBaseSprite {
 // Plays a clip by name; with blank art a clip has no frames, so it only records which clip runs.
 public class tk2dSpriteAnimator : MonoBehaviour {
 	public string clipName;
-	public bool Playing { get; private set; }
 
 	public void Play() {
 		Play(clipName);
@@ -50,7 +44,6 @@ public class tk2dSpriteAnimator : MonoBehaviour {
 
 	public void Play(string name) {
 		clipName = name;
-		Playing = true;
 	}
 }
 

@@ -8,9 +8,6 @@ public class tk2dTextMesh : MonoBehaviour {
 	public int maxChars = 16;
 	public tk2dFontData font;
 
-	public void Commit() {
-	}
-
 	// Each character is half a line height wide; lines split on '\n'.
 	public Bounds GetEstimatedMeshBoundsForString(string str) {
 		float lh = font != null ? font.lineHeight : 1f;
