@@ -1,5 +1,5 @@
 /// <summary>
-/// One consumable store item (gem or gold pack): a one-time item that also shows its amount.
+/// One consumable store item (gem or gold pack): name and price as for a one-time item, and its amount.
 /// </summary>
 public class ShopListPremiumConsumableItem : ShopListPremiumNonConsumableItem {
 	public tk2dTextMesh m_txtAmount;
