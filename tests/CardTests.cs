@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static GameRun;
 using static GlobalDefination;
 using W = PopupSystem.PopupWindowType;
 
@@ -8,14 +9,6 @@ using W = PopupSystem.PopupWindowType;
 public class CardTests
 {
 	static CardSystem Cards { get { return CardSystem.Instance; } }
-
-	static GameObject Obj(string name) {
-		return GameHost.FindActive(name);
-	}
-
-	static string Text(string name) {
-		return Obj(name).GetComponent<tk2dTextMesh>().text;
-	}
 
 	static CardItem[] Shown() {
 		return Engine.AllObjects.Where(o => o != null && o.activeInHierarchy && o.name == "CardItem(Clone)").Select(o => o.GetComponent<CardItem>()).ToArray();

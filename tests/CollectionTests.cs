@@ -2,18 +2,11 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static GameRun;
 using static GlobalDefination;
 
 public class CollectionTests
 {
-	static GameObject Obj(string name) {
-		return GameHost.FindActive(name);
-	}
-
-	static string Text(string name) {
-		return Obj(name).GetComponent<tk2dTextMesh>().text;
-	}
-
 	// The card of one fish in a zone list, found by its sprite.
 	static Transform Card(string list, string fish) {
 		Transform _items = Engine.AllObjects.First(o => o.name == list).transform.Find("Items");

@@ -1,14 +1,11 @@
 using UnityEngine;
 using Xunit;
+using static GameRun;
 using static GlobalDefination;
 
 // J26-J29: energy refill, revive, pause, video reward.
 public class EnergyTests
 {
-	static string Text(string path) {
-		return GameHost.FindActive(path).GetComponent<tk2dTextMesh>().text;
-	}
-
 	static void OpenBuyEnergy() {
 		GameDataManager.PlayerGameLife.NumberOfLife = 0;
 		PopupSystem.Instance.OpenPop(PopupSystem.PopupWindowType.BUY_ENERGY, PopInsertType.QUEUE, PopUpMethod.MOVE_TOP_CENTER);

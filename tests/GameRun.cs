@@ -37,4 +37,42 @@ public static class GameRun
 		}
 		return _out.ToString();
 	}
+
+	// Runs the action and the lines with the console captured, as the host prints what the device and the stand-ins do.
+	public static string Printed(Action act, params string[] lines) {
+		TextWriter _old = Console.Out;
+		StringWriter _out = new StringWriter();
+		Console.SetOut(_out);
+		try {
+			act?.Invoke();
+			_out.Write(Do(lines));
+		} finally {
+			Console.SetOut(_old);
+		}
+		return _out.ToString();
+	}
+
+	public static string Printed(params string[] lines) {
+		return Printed(null, lines);
+	}
+
+	public static GameObject Obj(string name) {
+		return GameHost.FindActive(name);
+	}
+
+	public static string Text(string path) {
+		return Obj(path).GetComponent<tk2dTextMesh>().text;
+	}
+
+	public static string Text(Component root, string path) {
+		return root.transform.Find(path).GetComponent<tk2dTextMesh>().text;
+	}
+
+	public static string Sprite(Component root, string path) {
+		return root.transform.Find(path).GetComponent<tk2dBaseSprite>().spriteName;
+	}
+
+	public static bool Shown(Component pop) {
+		return pop != null && pop.gameObject.activeSelf;
+	}
 }

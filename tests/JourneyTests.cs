@@ -3,16 +3,13 @@ using System.Linq;
 using Parse;
 using UnityEngine;
 using Xunit;
+using static GameRun;
 using static GlobalDefination;
 
 // Journey progress and chips gate (J37), high scores (J38), friends' zone board (J39), journey board and map (J40).
 public class JourneyTests
 {
 	static JourneySystem Journey { get { return JourneySystem.Instance; } }
-
-	static GameObject Obj(string name) {
-		return GameHost.FindActive(name);
-	}
 
 	// Signed in to Facebook as "me" with friends f1 and f2.
 	static void StartWithFriends() {

@@ -1,26 +1,12 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 using Xunit;
+using static GameRun;
 
 // The native plug-in (J48) and the daily reminder (J49), from a running program.
 public class PluginTests
 {
-	// Runs the lines (or the action) with the console captured, as the device prints what the phone shows.
-	static string Printed(Action act, params string[] lines) {
-		TextWriter _old = Console.Out;
-		StringWriter _out = new StringWriter();
-		Console.SetOut(_out);
-		try {
-			act?.Invoke();
-			_out.Write(GameRun.Do(lines));
-		} finally {
-			Console.SetOut(_old);
-		}
-		return _out.ToString();
-	}
-
 	[Fact]
 	public void J48_Dialogs_return_the_typed_answer_and_toast_and_share_print() {
 		GameRun.Start();
@@ -49,10 +35,10 @@ public class PluginTests
 		GameRun.Do("offline", "pause", "resume");
 		Assert.False(PluginAgent.Instance.isNetworkAvailable);
 
-		string _shown = Printed(null, "tap Settings", "tap Login");
+		string _shown = Printed("tap Settings", "tap Login");
 		Assert.Contains("[Phone] dialog \"\": " + Language.Get("POP_MSG_INTERNET_DOWN", "in_game"), _shown);
 		Assert.DoesNotContain("[Facebook]", _shown);
-		Assert.Contains("dialog answered", Printed(null, "yes"));
+		Assert.Contains("dialog answered", Printed("yes"));
 		Assert.False(GameSystem.Instance.isUIBlockingLayerOn);
 
 		bool? _reported = null;
@@ -67,7 +53,7 @@ public class PluginTests
 	public void J49_Pause_schedules_the_1930_reminder_at_least_48h_ahead_and_resume_clears_it() {
 		GameRun.Start();
 		DateTime _before = DateTime.Now;
-		string _shown = Printed(null, "pause");
+		string _shown = Printed("pause");
 		AndroidDevice.Notification _note = Assert.Single(AndroidDevice.Notifications);
 		DateTime _fire = new DateTime(long.Parse(PlayerPrefs.GetString("NOT_reward")));
 		Assert.Equal((1, "reward", 19, 30), (_note.Id, _note.Key, _fire.Hour, _fire.Minute));

@@ -1,7 +1,6 @@
-using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
+using static GameRun;
 using static GlobalDefination;
 using W = PopupSystem.PopupWindowType;
 
@@ -12,27 +11,6 @@ public class PopupTests
 		PopupBase _pop = PopupSystem.Instance.OpenPop(type, insert, method);
 		Engine.Run(1f);
 		return _pop;
-	}
-
-	static bool Shown(PopupBase pop) {
-		return pop != null && pop.gameObject.activeSelf;
-	}
-
-	static string Text(PopupBase pop, string path) {
-		return pop.transform.Find(path).GetComponent<tk2dTextMesh>().text;
-	}
-
-	// Runs the lines with the console captured, as the host prints what the device does.
-	static string Printed(params string[] lines) {
-		TextWriter _old = Console.Out;
-		StringWriter _out = new StringWriter();
-		Console.SetOut(_out);
-		try {
-			GameRun.Do(lines);
-		} finally {
-			Console.SetOut(_old);
-		}
-		return _out.ToString();
 	}
 
 	[Fact]

@@ -1,36 +1,15 @@
-using System;
 using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static GameRun;
 
 // Settings (J18), language switch (J19) and the Google Play popup (J20), from the main menu of a running program.
 public class SettingsTests
 {
-	// Runs the lines with the console captured, as the host prints what the device and the stand-ins do.
-	static string Printed(params string[] lines) {
-		TextWriter _old = Console.Out;
-		StringWriter _out = new StringWriter();
-		Console.SetOut(_out);
-		try {
-			_out.Write(GameRun.Do(lines));
-		} finally {
-			Console.SetOut(_old);
-		}
-		return _out.ToString();
-	}
-
 	static T Pop<T>(string name) where T : Component {
 		GameObject _obj = GameHost.FindActive(name + "(Clone)");
 		return _obj == null ? null : _obj.GetComponent<T>();
-	}
-
-	static string Text(Component pop, string path) {
-		return pop.transform.Find(path).GetComponent<tk2dTextMesh>().text;
-	}
-
-	static string Sprite(Component pop, string path) {
-		return pop.transform.Find(path).GetComponent<tk2dBaseSprite>().spriteName;
 	}
 
 	[Fact]

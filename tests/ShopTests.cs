@@ -1,15 +1,12 @@
 using System;
 using UnityEngine;
 using Xunit;
+using static GameRun;
 using static GlobalDefination;
 
 // J21-J25: money, store purchases, restore, limited-time offer, shop badge.
 public class ShopTests
 {
-	static string Text(string path) {
-		return GameHost.FindActive(path).GetComponent<tk2dTextMesh>().text;
-	}
-
 	static void AssertPacks(string pop, params string[] amountAndPrice) {
 		Assert.NotNull(GameHost.FindActive(pop + "(Clone)"));
 		for(int i = 0; i < 3; i++) {

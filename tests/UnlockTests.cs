@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameRun;
 using static GlobalDefination;
 using U = UnlockSystem.UnlockWindowType;
 
@@ -10,18 +11,6 @@ public class UnlockTests
 
 	static T Open<T>(U type, PopInsertType insert = PopInsertType.QUEUE) where T : UnlockBase {
 		return (T)Unlocks.OpenPop(type, insert);
-	}
-
-	static bool Shown(UnlockBase pop) {
-		return pop != null && pop.gameObject.activeSelf;
-	}
-
-	static string Text(UnlockBase pop, string path) {
-		return pop.transform.Find(path).GetComponent<tk2dTextMesh>().text;
-	}
-
-	static string Sprite(UnlockBase pop, string path) {
-		return pop.transform.Find(path).GetComponent<tk2dBaseSprite>().spriteName;
 	}
 
 	[Fact]
