@@ -70,6 +70,29 @@ public class ShopTests
 	}
 
 	[Fact]
+	public void J22_Shop_screen_lists_the_premium_items_and_a_tap_answers_unpaid() {
+		GameRun.Start();
+		GameRun.Do("tap Shop", "wait 1");
+		string _screen = GameRun.Do("screen");
+		Assert.Contains("GemPack3/Name \"Gems L\"", _screen);
+		Assert.Equal("600", Text("GemPack3/Amount"));
+		Assert.Equal("$19.99", Text("GemPack3/Price"));
+		Assert.Equal("100,000", Text("GoldPack3/Amount"));
+		Assert.Equal("Hunter pack", Text("HunterPack/Name"));
+		Assert.Equal("$2.99", Text("Ghost/Price"));
+
+		string _printed = GameRun.Printed("tap GemPack1");
+		Assert.Contains("[Billing] gem_pack_1 not paid", _printed);
+		Assert.Equal("Purchases are off", AndroidDevice.OpenDialog.Body);
+		GameRun.Do("yes", "tap Ghost", "yes");
+		Assert.Equal(5, GameDataManager.getGemBankSaveData());
+		Assert.Equal(2000, GameDataManager.getGoldBankSaveData());
+		Assert.False(GameDataManager.isGhost);
+		GameRun.Do("tap Home", "wait 1");
+		Assert.Equal("MainMenu", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+	}
+
+	[Fact]
 	public void J23_Restore_finds_no_purchase() {
 		GameRun.Start();
 		GameRun.Do("tap Settings", "wait 1", "tap Restore");
@@ -85,6 +108,7 @@ public class ShopTests
 		GameRun.Do("wait 1");
 		Assert.StartsWith("47:59:5", Text("HUNTER_PACK(Clone)/Main/Timer"));
 		Assert.Equal("$4.99", Text("HUNTER_PACK(Clone)/Main/Buy/Price"));
+		Assert.Equal("$9.99", Text("HUNTER_PACK(Clone)/Main/OriPrice"));
 		GameRun.Do("tap Buy");
 		Assert.Equal("Purchases are off", AndroidDevice.OpenDialog.Body);
 		Assert.True(ShopSystem.Instance.isLimitedTimeOfferNow);
