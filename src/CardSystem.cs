@@ -181,12 +181,13 @@ public class CardSystem : MonoSingleton<CardSystem>
 	public void generateFreeCard(int _amount)
 	{
 		CardData[] _list = buyCards(_amount, Random.Range(0, _amount + 1), 0, 0);
-		for (int i = 0; i < _list.Length; i++) {
-			addCardAmount(_list[i].id);
-		}
 		UnlockCards _pop = Singleton<UnlockSystem>.Instance.OpenPop(UnlockSystem.UnlockWindowType.UNLOCK_INGAME_CARD, GlobalDefination.PopInsertType.QUEUE, UnlockSystem.UnlockPopupMethod.SCALE_TO_CENTER) as UnlockCards;
 		_pop.setCards(_list, false);
 		_pop.setButtonText(Language.Get("UI_DONE"));
 		_pop.setText(Language.Get("POP_MSG_CARD_RECEIVE"));
+		// Added after the announcement is set, so a card found for the first time shows as new.
+		for (int i = 0; i < _list.Length; i++) {
+			addCardAmount(_list[i].id);
+		}
 	}
 }

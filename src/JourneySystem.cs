@@ -83,6 +83,7 @@ private static TimeSpan INTERVAL_SCORE = TimeSpan.FromMinutes(30);
     LevelLock = GlobalDefination.JourneyLevelLock.LOCK_1;
     m_ownLocation = null;
     m_locationCaceTime = new DateTime();
+    initFacebookFriendListVars();
     // This must be created before initJourneyLevelResultData, which adds a board for each level
     // into it.
     m_friendListScores = new Dictionary<int, FBScoreBoard>();
@@ -773,8 +774,6 @@ private static TimeSpan INTERVAL_SCORE = TimeSpan.FromMinutes(30);
         _queryList.Clear();
         yield return new WaitForFixedUpdate();
       }
-      m_locationCaceTime = DateTime.Now;
-      IsFriendListLoaded = true;
     }
     if (MainMenuControl.isInstanceReady)
     {

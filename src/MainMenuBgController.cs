@@ -47,5 +47,10 @@ public class MainMenuBgController : MonoBehaviour
 	private void selectHazard() { selectZone(GameMap.HAZARD); }
 	private void selectFrozen() { selectZone(GameMap.FROZEN); }
 	private void selectBlueHole() { selectZone(GameMap.BLUEHOLE); }
-	private void selectJourney() { selectZone(GameMap.JOURNEY); }
+	// This map stands where the journey's level map would: it opens the journey and plays its furthest open level.
+	private void selectJourney() {
+		JourneySystem.Instance.checkGameMapAvailability();
+		JourneySystem.Instance.setCurrentLevel(JourneySystem.Instance.CurrentUnlockLevel);
+		selectZone(GameMap.JOURNEY);
+	}
 }

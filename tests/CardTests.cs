@@ -130,6 +130,16 @@ public class CardTests
 	}
 
 	[Fact]
+	public void J33_Robot_cards_are_announced_as_new_and_then_held() {
+		GameRun.Start();
+		Cards.generateFreeCard(3);
+		Engine.Run(1f);
+		CardItem _first = Shown()[0];
+		Assert.True(_first.m_newTag.activeSelf);
+		Assert.True(Cards.getCardAmount(_first.m_cardData.id) > 0);
+	}
+
+	[Fact]
 	public void J33_Cards_announcement_lays_out_rows_shows_a_card_and_the_video_adds_a_chip() {
 		GameRun.Start();
 		CardData[] _five = new[] { "A_s_01", "B_d_01", "C_d_01", "C_d_02", "C_s_02" }.Select(id => Cards.getCardFromId(id)).ToArray();

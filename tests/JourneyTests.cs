@@ -152,8 +152,9 @@ public class JourneyTests
 	}
 
 	[Fact]
-	public void Zone_board_without_facebook_answers_null() {
+	public void Without_facebook_the_zone_board_is_null_and_no_friend_is_placed() {
 		GameRun.Start();
+		Assert.Empty(Journey.getFriendListFromLevel(7));
 		Assert.Null(Ask(() => GameSystem.Instance.insertIntoScoreBoard(GameMap.HAZARD, 500)));
 	}
 
@@ -180,11 +181,13 @@ public class JourneyTests
 		Engine.Run(1f);
 		Assert.Equal(new[] { "f1", "f2" }, Journey.getFriendListFromLevel(7));
 		Assert.Empty(Journey.getFriendListFromLevel(8));
-		// Within the hour a second check keeps the loaded positions.
+		// A sign-in from Settings clears the positions (its own refresh); the next check loads them anew.
 		Row("JOURNEY_FRIENDLIST", "f1", "Level", 9);
+		GameRun.Do("tap Settings", "tap Logout", "tap Login", "wait 1");
+		Assert.Empty(Journey.getFriendListFromLevel(7));
 		Journey.checkFacebookFriendList();
 		Engine.Run(1f);
-		Assert.Equal(new[] { "f1", "f2" }, Journey.getFriendListFromLevel(7));
-		Assert.True(Journey.IsFriendListLoaded);
+		Assert.Equal(new[] { "f2" }, Journey.getFriendListFromLevel(7));
+		Assert.Equal(new[] { "f1" }, Journey.getFriendListFromLevel(9));
 	}
 }

@@ -41,6 +41,24 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void J44_Journey_from_the_map_plays_the_furthest_open_level() {
+		GameRun.Start();
+		GameDataManager.initPlayerLevel(8);
+		GameDataManager.setGameMapLevel(GameMap.JOURNEY, GameMapLevel.UNLOCKED);
+		JourneySystem.Instance.checkGameMapAvailability();
+		for(int i = 1; i <= 3; i++) {
+			JourneySystem.Instance.setCurrentLevel(i);
+			JourneySystem.Instance.increaseUnlockLevel();
+		}
+		GameSystem.Instance.GameSave.SaveGame();
+		GameRun.Restart();
+		GameRun.Do("tap Journey", "tap Play", "wait 1", "key escape");
+		Assert.Equal("InGameZone_Journey", Scene());
+		Assert.Equal(4, JourneySystem.Instance.CurrentLevel);
+		Assert.Equal("Level 4", GameRun.Text("JOURNEY_PAUSE(Clone)/Main/JourneyInfo/Level"));
+	}
+
+	[Fact]
 	public void J44_Play_with_a_life_uses_it_and_starts_the_zone() {
 		GameRun.Start();
 		GameRun.Do("tap CoralBay");
