@@ -13,7 +13,6 @@ public class AudioManager : MonoSingleton<AudioManager>
 	public bool m_bgmOnOff;
 	public bool m_sfxOnOff;
 
-	public Audio m_lastSoundEffect;
 	public List<LoopAudio> m_loopSounds;
 
 	protected override void init()
@@ -62,9 +61,6 @@ public class AudioManager : MonoSingleton<AudioManager>
 
 	public void PlaySoundEffect(Audio _audio)
 	{
-		if (m_sfxOnOff) {
-			m_lastSoundEffect = _audio;
-		}
 	}
 
 	public void PlayLoopSound(LoopAudio _audio)

@@ -56,6 +56,16 @@ public class EnergyTests
 	}
 
 	[Fact]
+	public void J26_Offline_the_video_opens_the_no_video_dialog_and_gives_no_life() {
+		GameRun.Start();
+		OpenBuyEnergy();
+		GameRun.Do("offline", "pause", "resume", "tap Video", "wait 2");
+		Assert.Equal("No video now", AndroidDevice.OpenDialog.Body);
+		Assert.Equal(0, GameDataManager.PlayerGameLife.NumberOfLife);
+		Assert.NotNull(GameHost.FindActive("BUY_ENERGY(Clone)"));
+	}
+
+	[Fact]
 	public void J27_Revive_paid_with_gems_counts_down_then_resumes() {
 		GameRun.Start();
 		ToZone();

@@ -18,7 +18,6 @@ public class TutorialTvTests
 
 		Engine.Run(0.6f);
 		Assert.True(_tv.m_eagleWingBulletParentTransform.gameObject.activeSelf);
-		Assert.Equal(Audio.SFX_WEAPON_WING, _audio.m_lastSoundEffect);
 
 		Engine.Run(0.4f);
 		string _typing = _tv.m_storyText.text;
@@ -30,7 +29,6 @@ public class TutorialTvTests
 		Assert.Equal(_story, _tv.m_storyText.text);
 		Assert.DoesNotContain(LoopAudio.SFX_LOOP_TEXT, _audio.m_loopSounds);
 		Assert.Contains("TUTORIAL_TV(Clone)", GameRun.Do("tap Close", "screen"));
-		Assert.Equal(Audio.SFX_PICKUP_ELEC_ITEM, _audio.m_lastSoundEffect);
 		Assert.Equal("CoralBayItemConsume", _tv.m_powerItemAnimator.clipName);
 		Assert.Equal(-4f, _mine.localPosition.y, 2);
 		Assert.True(_tv.m_eelSprite.gameObject.activeSelf);

@@ -1,4 +1,5 @@
-// Stand-in for the cross-promotion plug-in: interstitials and the more-games page show for a second, then close.
+// Stand-in for the cross-promotion plug-in: interstitials and the more-games page show for a second, then close;
+// with no network neither is available.
 using System;
 using System.Collections;
 using UnityEngine;
@@ -30,7 +31,7 @@ namespace Evmevan.APCP
 		}
 
 		public bool isInterstitialReady(string _place) {
-			return true;
+			return Application.internetReachability != NetworkReachability.NotReachable;
 		}
 
 		public void showInterstitial(string _place) {
@@ -38,6 +39,8 @@ namespace Evmevan.APCP
 		}
 
 		public bool showMoreGame(Action _onClosed) {
+			if (Application.internetReachability == NetworkReachability.NotReachable)
+				return false;
 			StartCoroutine(show("more-games page", _onClosed));
 			return true;
 		}

@@ -1,4 +1,5 @@
-// Stand-in for the video-ad plug-in: a video "plays" for a second (real time, so also while paused) and reports its end.
+// Stand-in for the video-ad plug-in: a video "plays" for a second (real time, so also while paused) and reports its end;
+// with no network no video is available, and one started fails.
 using System;
 using System.Collections;
 using UnityEngine;
@@ -23,10 +24,14 @@ public class SSAgent : MonoBehaviour
 	}
 
 	public bool isVideoAdsAvailable(string _place) {
-		return true;
+		return Application.internetReachability != NetworkReachability.NotReachable;
 	}
 
 	public bool showVideoAds(string _place, Action<bool> _callback) {
+		if (!isVideoAdsAvailable(_place)) {
+			Debug.Log("[Ads] no video \"" + _place + "\": offline");
+			return false;
+		}
 		Debug.Log("[Ads] video \"" + _place + "\" plays");
 		StartCoroutine(play(_place, _callback));
 		return true;
@@ -34,8 +39,9 @@ public class SSAgent : MonoBehaviour
 
 	private IEnumerator play(string _place, Action<bool> _callback) {
 		yield return new WaitForSecondsRealtime(1f);
-		Debug.Log("[Ads] video \"" + _place + "\" ended");
+		bool _online = isVideoAdsAvailable(_place);
+		Debug.Log("[Ads] video \"" + _place + "\" " + (_online ? "ended" : "failed: offline"));
 		if (_callback != null)
-			_callback(true);
+			_callback(_online);
 	}
 }

@@ -56,10 +56,10 @@ public class GameAgent
 	public void setupClient() {
 	}
 
-	// With UI the player signs in (the local account, made the first time); silently only an account signed in before comes back.
+	// With UI the player signs in (the local account, made the first time) unless offline; silently only an account signed in before comes back.
 	public void connect(Action<GSCode> _callback, bool _withUI) {
 		GSCode _code = GSCode.FAILED;
-		if (_withUI) {
+		if (_withUI && Application.internetReachability != NetworkReachability.NotReachable) {
 			m_sameAccount = m_state.account != null;
 			if (m_state.account == null)
 				m_state.account = "player-" + Guid.NewGuid().ToString("N").Substring(0, 8);
@@ -67,6 +67,8 @@ public class GameAgent
 			Save();
 			Debug.Log("[GameService] signed in as " + m_state.account);
 			_code = GSCode.SUCCESS;
+		} else if (_withUI) {
+			Debug.Log("[GameService] sign-in failed: offline");
 		} else if (m_state.signedIn && m_state.account != null) {
 			m_sameAccount = true;
 			_code = GSCode.SUCCESS;

@@ -123,7 +123,6 @@ namespace Holoville.HOTween {
 
 		void Startup() {
 			started = true;
-			HOTween.Overwrite(this);
 			foreach (Prop p in props) {
 				object cur = p.get(), given = p.relative ? Lerp(cur, p.value, 1f, true) : p.value;
 				p.from = isFrom ? given : cur;
@@ -131,13 +130,6 @@ namespace Holoville.HOTween {
 			}
 			if (isFrom) {
 				Apply(0f);
-			}
-		}
-
-		internal void RemoveProps(Tweener other) {
-			props.RemoveAll(p => other.props.Exists(o => o.name == p.name));
-			if (props.Count == 0) {
-				Kill();
 			}
 		}
 
@@ -244,10 +236,8 @@ namespace Holoville.HOTween {
 	public static class HOTween {
 		static readonly List<Tweener> s_tweens = new List<Tweener>();
 		static HOTweenUpdater s_updater;
-		static bool s_overwrite;
 
 		public static void Init(bool p_permanentInstance, bool p_renameInstanceToCountTweens, bool p_allowOverwriteManager) {
-			s_overwrite = p_allowOverwriteManager;
 			Updater();
 		}
 
@@ -299,13 +289,6 @@ namespace Holoville.HOTween {
 
 		internal static void Remove(Tweener t) {
 			s_tweens.Remove(t);
-		}
-
-		// With the overwrite manager on, a starting tween takes its properties away from older tweens on the same target.
-		internal static void Overwrite(Tweener t) {
-			if (s_overwrite) {
-				s_tweens.FindAll(o => o != t && o.target == t.target).ForEach(o => o.RemoveProps(t));
-			}
 		}
 
 		static void Updater() {

@@ -13,11 +13,8 @@ namespace Parse
 			public string Server { get; set; }
 		}
 
-		// Recorded only: the store is in-process.
-		public static Configuration CurrentConfiguration { get; private set; }
-
+		// Nothing to connect: the store is in-process.
 		public static void Initialize(Configuration configuration) {
-			CurrentConfiguration = configuration;
 		}
 	}
 

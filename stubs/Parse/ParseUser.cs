@@ -154,11 +154,10 @@ namespace Parse
 		public ParseACL() {
 		}
 
+		// ACLs are not enforced.
 		public ParseACL(ParseUser owner) {
-			OwnerId = owner == null ? null : owner.ObjectId;
 		}
 
-		public string OwnerId { get; private set; }
 		public bool PublicReadAccess { get; set; }
 	}
 

@@ -135,7 +135,7 @@ namespace UnityEngine
 			for(int i = 0; i < 100; i++) {
 				bool _any = false;
 				foreach(Behaviour _b in Behaviours()) {
-					if(!_b.m_started && _b.m_onEnabled && !_b.m_destroyed) {
+					if(!_b.m_started && _b.m_onEnabled && !_b.m_destroyed && !DestroyPending(_b)) {
 						_b.m_started = _any = true;
 						Send(_b, "Start");
 					}
@@ -144,6 +144,16 @@ namespace UnityEngine
 					return;
 				}
 			}
+		}
+
+		// A behaviour that is to be destroyed at the end of the frame (itself or an object above it) gets no Start.
+		static bool DestroyPending(Behaviour b) {
+			for(Transform _t = b.m_gameObject.m_transform; _t != null; _t = _t.m_parent) {
+				if(s_pendingDestroy.Contains(_t.m_gameObject)) {
+					return true;
+				}
+			}
+			return s_pendingDestroy.Contains(b);
 		}
 
 		static void FixedStep() {

@@ -39,7 +39,6 @@ namespace UnityEngine
 		internal bool ChainActive => m_activeSelf && (m_transform.m_parent == null || m_transform.m_parent.m_gameObject.ChainActive);
 		public string tag { get { return m_tag; } set { m_tag = value ?? "Untagged"; } }
 		public int layer { get; set; }
-		public bool CompareTag(string tag) { return m_tag == tag; }
 
 		public void SetActive(bool value) {
 			if(m_activeSelf == value) {
@@ -68,8 +67,6 @@ namespace UnityEngine
 			return null;
 		}
 		public Component GetComponent(string type) { return m_components.FirstOrDefault(c => c.GetType().Name == type || c.GetType().FullName == type); }
-		public T[] GetComponents<T>() { return m_components.OfType<T>().ToArray(); }
-		public Component[] GetComponents(Type type) { return m_components.Where(c => type.IsInstanceOfType(c)).ToArray(); }
 
 		IEnumerable<GameObject> Descendants(bool includeInactive) {
 			if(!includeInactive && !ChainActive) {
@@ -82,31 +79,8 @@ namespace UnityEngine
 				}
 			}
 		}
-		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
-		public T GetComponentInChildren<T>(bool includeInactive) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
-		public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
-		public Component GetComponentInChildren(Type type, bool includeInactive) {
-			return Descendants(includeInactive).Select(g => g.GetComponent(type)).FirstOrDefault(c => c != null);
-		}
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return Descendants(includeInactive).SelectMany(g => g.GetComponents<T>()).ToArray(); }
-		public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }
-		public Component GetComponentInParent(Type type) {
-			for(Transform _t = m_transform; _t != null; _t = _t.m_parent) {
-				Component _c = _t.m_gameObject.ChainActive ? _t.m_gameObject.GetComponent(type) : null;
-				if(_c != null) {
-					return _c;
-				}
-			}
-			return null;
-		}
-		public T[] GetComponentsInParent<T>() {
-			List<T> _found = new List<T>();
-			for(Transform _t = m_transform; _t != null; _t = _t.m_parent) {
-				_found.AddRange(_t.m_gameObject.GetComponents<T>());
-			}
-			return _found.ToArray();
-		}
+		public T[] GetComponentsInChildren<T>(bool includeInactive) { return Descendants(includeInactive).SelectMany(g => g.m_components.OfType<T>()).ToArray(); }
 
 		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
@@ -123,14 +97,6 @@ namespace UnityEngine
 			}
 			if(!_found && options == SendMessageOptions.RequireReceiver) {
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-			}
-		}
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object value) { BroadcastMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-		public void BroadcastMessage(string methodName, object value, SendMessageOptions options) {
-			foreach(GameObject _go in Descendants(false).ToArray()) {
-				_go.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
 			}
 		}
 

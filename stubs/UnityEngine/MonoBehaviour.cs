@@ -67,7 +67,6 @@ namespace UnityEngine
 		}
 		public bool isDone => true;
 		public string error { get; }
-		public string text => "";
 		public override bool keepWaiting => !isDone;
 		public void Dispose() { }
 	}

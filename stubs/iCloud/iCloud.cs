@@ -1,4 +1,4 @@
-// Stand-in for the iCloud key-value store plug-in: the change notice the save code handles, raised by the host or a test.
+// Stand-in for the iCloud key-value store plug-in: the change notice the save code handles, raised only by a test calling RaiseExternalChange (the host has no command for it).
 using System;
 
 public enum iCloudChangeReason

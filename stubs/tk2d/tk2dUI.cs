@@ -6,7 +6,6 @@ public class tk2dUIItem : MonoBehaviour {
 	public GameObject sendMessageTarget;
 	public string SendMessageOnClickMethodName = "";
 
-	public event Action OnClick;
 	public event Action<tk2dUIItem> OnClickUIItem;
 
 	// A tap: ignored while the item is disabled, inactive, its collider is off or UI input is off.
@@ -14,9 +13,6 @@ public class tk2dUIItem : MonoBehaviour {
 		Collider c = GetComponent<Collider>();
 		if (!enabled || !gameObject.activeInHierarchy || (c != null && !c.enabled) || !tk2dUIManager.InputOn) {
 			return false;
-		}
-		if (OnClick != null) {
-			OnClick();
 		}
 		if (OnClickUIItem != null) {
 			OnClickUIItem(this);
