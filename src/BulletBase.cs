@@ -92,6 +92,6 @@ public class BulletBase : MonoBehaviour{
 			return;
 		// Speed is per second. Translate works in local space, so the rotation set in startShoot
 		// decides the heading.
-		m_transform.Translate(m_direction * Time.smoothDeltaTime);
+		m_transform.Translate(m_direction * Time.fixedDeltaTime);
 	}
 }

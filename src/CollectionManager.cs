@@ -67,7 +67,10 @@ public class CollectionManager : MonoSingleton<CollectionManager>
 
         // SimulateClick switches tabs instantly, with no tweens and no click sound.
         SimulateClick(m_btns[0]);
-        m_buttonMaps[0].StartGame();
+        if (m_buttonMaps[0] != null)
+        {
+            m_buttonMaps[0].StartGame();
+        }
 
         GameSystem.UpdateToolkit();
     }
@@ -130,6 +133,12 @@ public class CollectionManager : MonoSingleton<CollectionManager>
         //enable current tab
         m_btnToggles[currentIndex].ChangeButtonStateTo(tk2dToggleButton.ButtonState.ON);
         m_btnToggleUIs[currentIndex].ChangeButtonStateTo(tk2dToggleButton.ButtonState.ON);
+        if (HOTween.IsTweening(m_contents[currentIndex].transform))
+        {
+            // A slide-out still running from a quick switch away would hide this content when it
+            // completes, so it completes first.
+            HOTween.Complete(m_contents[currentIndex].transform);
+        }
         // The new content starts 60 units down and slides in after a 0.3 s delay, once the old tab
         // has moved out.
         m_contents[currentIndex].transform.SetLocalY(-_extraHeight);

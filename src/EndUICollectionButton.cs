@@ -98,6 +98,9 @@ public class EndUICollectionButton : MonoBehaviour
 			_percent.width += _floatDividen;
 			m_progressBar.ClipRect = _percent;
 		}
+		// Snaps the bar to the exact final fraction, since the steps may fall short of it.
+		_percent.width = (float)m_endNum/m_totalNum;
+		m_progressBar.ClipRect = _percent;
 		onPercentRun();
 	}
 

@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using Parse;
 using EvmeVanLitJson;
 
@@ -341,14 +342,14 @@ public class GameSaveSystem : ScriptableObject
 				// The PlayerPrefs copy fills the _server* variables and the cloud copy fills the
 				// _local* variables; the comparison below relies on this pairing.
 				_serverLevel = int.Parse(_localData[PLAYER_LEVEL_DATA]);
-				_serverEXP = float.Parse(_localData[PLAYER_EXP_DATA]);
+				_serverEXP = float.Parse(_localData[PLAYER_EXP_DATA], CultureInfo.InvariantCulture);
 			}
 			
 			if(_serverSaveData != null && _serverSaveData != string.Empty)
 			{
 				Dictionary<string,string> _cloudData = JsonMapper.ToObject<Dictionary<string,string>>(_serverSaveData);
 				_localLevel = int.Parse(_cloudData[PLAYER_LEVEL_DATA]);
-				_localEXP = float.Parse(_cloudData[PLAYER_EXP_DATA]);
+				_localEXP = float.Parse(_cloudData[PLAYER_EXP_DATA], CultureInfo.InvariantCulture);
 			}
 			
 			// A value of 2 marks that the incoming cloud copy should be used; anything else leaves
@@ -518,9 +519,9 @@ public class GameSaveSystem : ScriptableObject
 			return false;
 		}
 		
-		// float.Parse and int.Parse use the current culture and throw on malformed values. This
-		// method does not catch those exceptions, so they reach the caller.
-		float _localEXP = float.Parse(_localData[PLAYER_EXP_DATA]);
+		// Experience is read in the invariant culture it is saved in; both parses throw on malformed
+		// values. This method does not catch those exceptions, so they reach the caller.
+		float _localEXP = float.Parse(_localData[PLAYER_EXP_DATA], CultureInfo.InvariantCulture);
 		int		_localLEVEL = int.Parse(_localData[PLAYER_LEVEL_DATA]);
 		
 		// A server copy lacking level or experience loses to a complete local copy.
@@ -530,7 +531,7 @@ public class GameSaveSystem : ScriptableObject
 		}
 		
 		int		_serverLEVEL = int.Parse(_serverData[PLAYER_LEVEL_DATA]);
-		float	_serverEXP = float.Parse(_serverData[PLAYER_EXP_DATA]);
+		float	_serverEXP = float.Parse(_serverData[PLAYER_EXP_DATA], CultureInfo.InvariantCulture);
 		
 		// Level outranks experience. Example: server 10 with 90 exp against local 11 with 5 exp
 		// keeps local; server 11 with 6 against local 11 with 5 takes the server copy.
@@ -1364,9 +1365,9 @@ public class GameSaveSystem : ScriptableObject
 	protected void SavePlayerLevel()
 	{		
 		m_data[PLAYER_LEVEL_DATA] = GameDataManager.PlayerLevel.ToString();
-		// Experience is written with "N2", which rounds to two places and adds group separators in
-		// the current culture. Example: 1234.567 becomes "1,234.57" in a culture that uses commas.
-		m_data[PLAYER_EXP_DATA] = GameDataManager.PlayerLevelExperience.ToString("N2");
+		// Experience is written with "N2", which rounds to two places and adds group separators, in
+		// the invariant culture so that any device reads it back. Example: 1234.567 becomes "1,234.57".
+		m_data[PLAYER_EXP_DATA] = GameDataManager.PlayerLevelExperience.ToString("N2", CultureInfo.InvariantCulture);
 	}
 	
 	protected void LoadPlayerLevel()
@@ -1384,7 +1385,7 @@ public class GameSaveSystem : ScriptableObject
 			Debug.LogError("Level Data Load Fail");
 		}
 			
-		if(float.TryParse(m_data[PLAYER_EXP_DATA],out _exp))
+		if(float.TryParse(m_data[PLAYER_EXP_DATA], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out _exp))
 		{
 			GameDataManager.PlayerLevelExperience = _exp;
 		}

@@ -1055,7 +1055,7 @@ public class GameSystem : MonoBehaviour {
 		try {
 			if(Input.GetKeyDown(KeyCode.Escape)) {
 				// Back is ignored while a scene transition is showing.
-				if(Instance.m_transition.m_transitionObject.activeSelf)
+				if(Instance.m_transition != null && Instance.m_transition.m_transitionObject.activeSelf)
 					return;
 
 				if(CurrentScene == GlobalDefination.GameScene.COLLECTION) {
@@ -1363,11 +1363,11 @@ public class GameSystem : MonoBehaviour {
 			}
 			
 			// If the first three rewards are all the same type, one of them (position 0 to 2) is
-			// swapped with position 3 or 4. Random.Range with ints excludes the upper bound. This
-			// spreads the types across the displayed order.
+			// swapped with a later one (position 3 or 4 of five). Random.Range with ints excludes the
+			// upper bound. This spreads the types across the displayed order.
 			if(numberOfReward > 3) {
 				if(list1[2] == list1[1] && list1[1] == list1[0]) {
-					int _random1 = UnityEngine.Random.Range(3,5);
+					int _random1 = UnityEngine.Random.Range(3,numberOfReward);
 					int _random2 = UnityEngine.Random.Range(0,3);
 					MissionRewardData _temp = final[_random2];
 					final[_random2] = final[_random1];
@@ -1461,6 +1461,8 @@ public class GameSystem : MonoBehaviour {
 					block.transform.SetLocalZ(0.5f);
 					
 					m_uiBlockProcessingLayer = block;
+				} else {
+					MonoBehaviour.Destroy(block);
 				}
 			}
 		}

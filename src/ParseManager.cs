@@ -104,8 +104,8 @@ public class ParseManager : MonoSingleton<ParseManager>
 			count++;
 		}
 
-		// count reaching the limit means the task never completed within the wait window.
-		if ( count < CONFIG_WAIT_COUNT )
+		// A task still running after the wait window counts as a timeout.
+		if ( tsk.IsCompleted )
 		{
 			if (PFAgent.checkTaskComplete(tsk, out _pErr, out _errorMsg) == PFCode.SUCC && tsk.Result != null)
 			{

@@ -66,7 +66,7 @@ public class PluginAgent : MonoBehaviour {
 	public void callDialogBox( string _title, string _body, string _okStr, Action _returnCallback = null, bool _cancellable = false){
 		if(!m_runnable){	return;  }
 		m_diagCallB = _returnCallback;
-		callDialogBox( _title, _body, null, _okStr, onOptDialogReturn, _cancellable );
+		callDialogBox( _title, _body, _okStr, null, onOptDialogReturn, _cancellable );
 	}
 	public void callShareDialog(string _title, string _body, string _shareStr){
 		if(!m_runnable){	return;  }
@@ -154,9 +154,10 @@ public class PluginAgent : MonoBehaviour {
 		long tick = 0;
 		if(long.TryParse(stampedDate, out tick))
 		{	long nowTick = DateTime.Now.Ticks;
-			// The stamp is removed on any successful parse, so it answers true at most once per
+			// The stamp is removed once the fire time has passed, so it answers true at most once per
 			// setNotification.
-			PlayerPrefs.DeleteKey(NOTIFICATION_PREFIX + key );
+			if(nowTick >= tick)
+				PlayerPrefs.DeleteKey(NOTIFICATION_PREFIX + key );
 			return (nowTick >= tick );
 		}else{
 			return false;

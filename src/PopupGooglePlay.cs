@@ -20,6 +20,7 @@ public class PopupGooglePlay : PopupBase {
 
 		// If a login is already under way, this popup also receives its result.
 		if (GameAgent.Instance.isLoggingIn ()) {
+			m_googleplayBtnCollider.enabled = false;
 			GameAgent.Instance.addExtraLoginCallback(onLogined);
 		}
 	}

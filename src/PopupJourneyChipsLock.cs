@@ -46,8 +46,8 @@ public class PopupJourneyChipsLock : PopupBase {
 		int _i = 0;
 		int _amount;
 		m_applicable = true;
-		// Slot index _i walks in dictionary order but indexes Chips in array order, so slot
-		// positions match Chips only when duplicate ids sit next to each other.
+		// Slot index _i walks in dictionary order, so each slot shows the id it counts, with
+		// duplicate ids side by side.
 		foreach (System.Collections.Generic.KeyValuePair<string,int> _pair in m_cardPairs) {
 			_isFound = MonoSingleton<CardSystem>.Instance.getCardIsFound(_pair.Key);
 			_amount = MonoSingleton<CardSystem>.Instance.getCardAmount(_pair.Key);
@@ -56,9 +56,9 @@ public class PopupJourneyChipsLock : PopupBase {
 				// shows missing.
 				_amount--;
 				if (_amount >= 0) {
-					m_chipsLocks[_i].setCardId(m_currentLockData.Chips[_i], true, _isFound);
+					m_chipsLocks[_i].setCardId(_pair.Key, true, _isFound);
 				} else {
-					m_chipsLocks[_i].setCardId(m_currentLockData.Chips[_i], false, _isFound);
+					m_chipsLocks[_i].setCardId(_pair.Key, false, _isFound);
 					if (m_applicable) {
 						m_applicable = false;
 					}

@@ -30,6 +30,7 @@ public class PopupTVUI : PopupBase{
 	
 	protected bool m_isAnimateTV;
 	protected bool m_isAnimateText;
+	protected bool m_isMineCollided;
 	
 	protected float m_nowTime;
 	protected float m_eachCharTime;
@@ -77,6 +78,7 @@ public class PopupTVUI : PopupBase{
 		{
 			// stop electric eel effect
 			MonoSingleton<AudioManager>.Instance.StopLoopSound(LoopAudio.SFX_LOOP_ITEM_ELEC);
+			MonoSingleton<AudioManager>.Instance.StopLoopSound(LoopAudio.SFX_LOOP_TEXT);
 			if(HOTween.IsTweening(m_eelSprite))
 				HOTween.Kill(m_eelSprite);
 			HOTween.To(m_eelSprite, 0.3f, new TweenParms().Prop("scale", Vector3.zero));
@@ -109,8 +111,9 @@ public class PopupTVUI : PopupBase{
 	private void updateOverTime()
 	{
 		m_nowTime += Time.smoothDeltaTime;
-		// Movement and its triggers run only while the mine's local y is below m_seaMineTravelToY.
-		if(m_seaMineTransform.localPosition.y < m_seaMineTravelToY)
+		// Movement and its triggers run only while the mine's local y is below m_seaMineTravelToY,
+		// until the mine reaches the item.
+		if(!m_isMineCollided && m_seaMineTransform.localPosition.y < m_seaMineTravelToY)
 		{
 			m_seaMineTransform.localPosition = m_seaMineOriLocalPosition + Vector3.down * m_nowTime * m_eachYTime;
 			
@@ -130,8 +133,8 @@ public class PopupTVUI : PopupBase{
 			
 			if(m_seaMineTransform.localPosition.y <= m_seaMineCollideItemY && !m_eelSprite.gameObject.activeSelf)
 			{
-				// Clearing m_update stops per-frame calls, so the eel coroutine starts only once.
-				m_update = null;
+				// Stops the descent, so the eel coroutine starts only once; the story keeps typing.
+				m_isMineCollided = true;
 				StartCoroutine(PlayElectricEel());
 			}
 		}

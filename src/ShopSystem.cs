@@ -93,13 +93,17 @@ public class ShopSystem : MonoSingleton<ShopSystem>
 	#region Method
 	public void startLoadData(GlobalDefination.onVoidFunction _loadedFunc = null)
 	{
-        // The callback is stored even when data is already loaded; in that case it is never
-        // invoked here, since only loadData fires it.
+        // When data is already loaded, the callback fires at once; otherwise loadData fires it.
         m_dataLoadedDone = _loadedFunc;
         if (!m_isDataLoaded)
 		{
 			StartCoroutine(loadData());
 		}
+        else if (m_dataLoadedDone != null)
+        {
+            m_dataLoadedDone();
+            m_dataLoadedDone = null;
+        }
 	}
 
     #endregion

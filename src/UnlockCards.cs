@@ -127,11 +127,10 @@ public class UnlockCards : UnlockBase {
         if (_freeChipButton)
             length += 1;
 
-        // Only 16 slots are ever created. The more marker is shown only when the length is above
-        // 17.
+        // Only 16 slots are ever created. The more marker is shown when cards are left out.
         if (length > 16)
         {
-            m_moreObj.SetActive(length > 17);
+            m_moreObj.SetActive(cards.Length > 16);
             length = 16;
         }
 

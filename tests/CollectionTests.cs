@@ -68,6 +68,13 @@ public class CollectionTests
 		GameRun.Do("tap FishTab", "wait 1");
 		Assert.NotNull(Obj("CoralBayList"));
 		Assert.Null(Obj("MissionContent"));
+		// Away and back within the slide time: the list stays shown.
+		Obj("MissionTab").GetComponent<tk2dUIItem>().SimulateClick();
+		Engine.Run(0.1f);
+		Obj("FishTab").GetComponent<tk2dUIItem>().SimulateClick();
+		Engine.Run(1f);
+		Assert.NotNull(Obj("CoralBayList"));
+		Assert.Null(Obj("MissionContent"));
 
 		// Claim: gold and star at once; after the coin flight the card counts toward the next star and the badge drops.
 		GameRun.Do("tap Claim", "wait 3");

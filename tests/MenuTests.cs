@@ -99,6 +99,8 @@ public class MenuTests
 		GameRun.Do("key escape");
 		Assert.False(Engine.QuitRequested);
 		GameSystem.Instance.m_transition.m_transitionObject.SetActive(false);
+		// Without a transition object back works too.
+		GameSystem.Instance.m_transition = null;
 		GameRun.Do("key escape");
 		Assert.True(Engine.QuitRequested);
 	}

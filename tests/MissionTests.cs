@@ -183,6 +183,8 @@ public class MissionTests
 			MissionRewardData[] _common = GameSystem.Instance.GetMissionRewardProbability(4, GameMap.HAZARD, FishRarity.COMMON);
 			Assert.Equal(2, _common.Count(r => r.type == MissionRewardType.COIN));
 			Assert.Subset(new HashSet<int> { 3, 5, 8 }, _common.Where(r => r.type == MissionRewardType.GEM).Select(r => r.amount).ToHashSet());
+			// Four rewards whose first three may share a type.
+			Assert.Equal(4, GameSystem.Instance.GetMissionRewardProbability(4, GameMap.FROZEN, FishRarity.RARE).Length);
 		}
 		MissionRewardData[] _bluehole = GameSystem.Instance.GetMissionRewardProbability(1, GameMap.BLUEHOLE, FishRarity.SPECIAL);
 		Assert.Contains(_bluehole[0].amount, new[] { 4, 8, 12, 16, 20, 8000, 16000, 24000, 32000, 40000 });

@@ -16,7 +16,7 @@ public class PluginTests
 		Assert.Contains("[Phone] dialog \"Quit\": Leave the game? [yes: Yes] [no: No]", _shown);
 		Printed(() => _plugin.callDialogBox("Quit", "Leave the game?", "Yes", "No", b => _answers.Add("two:" + b)), "yes", "yes");
 		_shown = Printed(() => _plugin.callDialogBox("Note", "Saved", "OK", () => _answers.Add("one")), "yes");
-		Assert.Contains("[Phone] dialog \"Note\": Saved [no: OK]", _shown);
+		Assert.Contains("[Phone] dialog \"Note\": Saved [yes: OK]", _shown);
 		Assert.Equal(new[] { "two:False", "two:True", "one" }, _answers);
 		Assert.Null(AndroidDevice.OpenDialog);
 
@@ -69,5 +69,12 @@ public class PluginTests
 		GameRun.Do("pause");
 		Assert.Empty(AndroidDevice.Notifications);
 		GameSystem.Instance.ShowUIBlockProcessingLayer(false);
+
+		// A notification's action is there once its time has passed, and only once.
+		PluginAgent.Instance.setNotification("T", "M", DateTime.Now.AddMilliseconds(300), "soon", 2);
+		Assert.False(PluginAgent.Instance.hasNotificationAction("soon"));
+		System.Threading.Thread.Sleep(400);
+		Assert.True(PluginAgent.Instance.hasNotificationAction("soon"));
+		Assert.False(PluginAgent.Instance.hasNotificationAction("soon"));
 	}
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 using static GlobalDefination;
@@ -23,6 +24,10 @@ public class StartTests
 		GameRun.Start();
 		Assert.True(GameSystem.Instance.m_isDataLoaded);
 		AssertFirstRun();
+		// A later catalogue load answers at once.
+		bool _loaded = false;
+		MonoSingleton<ShopSystem>.Instance.startLoadData(() => _loaded = true);
+		Assert.True(_loaded);
 		// The main menu's toolkits show them.
 		string _screen = GameRun.Do("screen");
 		Assert.Contains("[screen] MainMenu", _screen);
@@ -34,20 +39,30 @@ public class StartTests
 
 	[Fact]
 	public void J3_Save_writes_every_key_and_next_start_loads_it() {
-		GameRun.Start();
-		GameSystem.AddToBank(MissionRewardType.COIN, 345);
-		GameSystem.AddToBank(MissionRewardType.GEM, 7);
-		GameSystem.Instance.GameSave.SaveGame();
-		Engine.Run(1f);
-		Dictionary<string, string> _saved = EvmeVanLitJson.JsonMapper.ToObject<Dictionary<string, string>>(PlayerPrefs.GetString("MFSD"));
-		foreach(string _key in SaveKeys) {
-			Assert.True(_saved.ContainsKey(_key), _key);
-		}
-		Assert.Equal("5", _saved["GVN"]);
+		CultureInfo _culture = CultureInfo.CurrentCulture;
+		try {
+			GameRun.Start();
+			GameSystem.AddToBank(MissionRewardType.COIN, 345);
+			GameSystem.AddToBank(MissionRewardType.GEM, 7);
+			GameDataManager.PlayerLevelExperience = 1234.5f;
+			// Saved on a device that writes numbers as 1.234,5; loaded on one that writes 1,234.5.
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+			GameSystem.Instance.GameSave.SaveGame();
+			Engine.Run(1f);
+			Dictionary<string, string> _saved = EvmeVanLitJson.JsonMapper.ToObject<Dictionary<string, string>>(PlayerPrefs.GetString("MFSD"));
+			foreach(string _key in SaveKeys) {
+				Assert.True(_saved.ContainsKey(_key), _key);
+			}
+			Assert.Equal("5", _saved["GVN"]);
 
-		GameRun.Restart();
-		Assert.Equal(2345, GameDataManager.getGoldBankSaveData());
-		Assert.Equal(12, GameDataManager.getGemBankSaveData());
+			CultureInfo.CurrentCulture = new CultureInfo("en-US");
+			GameRun.Restart();
+			Assert.Equal(2345, GameDataManager.getGoldBankSaveData());
+			Assert.Equal(12, GameDataManager.getGemBankSaveData());
+			Assert.Equal(1234.5f, GameDataManager.PlayerLevelExperience);
+		} finally {
+			CultureInfo.CurrentCulture = _culture;
+		}
 	}
 
 	[Fact]

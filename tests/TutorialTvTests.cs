@@ -38,4 +38,23 @@ public class TutorialTvTests
 		Assert.DoesNotContain("TUTORIAL_TV(Clone)", GameRun.Do("tap Close", "screen"));
 		Assert.DoesNotContain(LoopAudio.SFX_LOOP_ITEM_ELEC, _audio.m_loopSounds);
 	}
+
+	[Fact]
+	public void A_story_taller_than_the_fall_types_on_after_the_mine_hits() {
+		GameRun.Start();
+		AudioManager _audio = MonoSingleton<AudioManager>.Instance;
+		PopupTVUI _tv = (PopupTVUI)PopupSystem.Instance.OpenPop(PopupSystem.PopupWindowType.TUTORIAL_TV);
+		string _story = Language.Get("TUTORIAL_TV_MSG", "in_game");
+		// Three lines high: typing runs from 1.75 s to 3.25 s, and the mine hits the item at 3 s.
+		_tv.m_storyText.scale = new Vector3(1f, 3f, 1f);
+		_tv.ReadyThePop();
+		_tv.OpenThePop();
+		Engine.Run(3.1f);
+		Assert.Equal("CoralBayItemConsume", _tv.m_powerItemAnimator.clipName);
+		Assert.NotEqual(_story, _tv.m_storyText.text);
+		Engine.Run(1f);
+		Assert.Equal(_story, _tv.m_storyText.text);
+		Assert.DoesNotContain(LoopAudio.SFX_LOOP_TEXT, _audio.m_loopSounds);
+		Assert.Equal(-4f, _tv.m_seaMineTransform.localPosition.y, 2);
+	}
 }
