@@ -9,7 +9,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Accounts, server config and cloud save (J7-J13) through the running program.
+// Accounts, server config and cloud save through the running program.
 public class AccountTests
 {
 	const string FB = "{\"id\":\"100\",\"name\":\"Me\",\"friends\":[{\"id\":\"200\",\"name\":\"A\"}]}";
@@ -68,7 +68,7 @@ public class AccountTests
 	}
 
 	[Fact]
-	public void J7_Facebook_login_signs_in_pushes_the_save_and_gives_the_bonus_once() {
+	public void Facebook_login_signs_in_pushes_the_save_and_gives_the_bonus_once() {
 		GameRun.Start(WithFacebook);
 		GameRun.Do("tap Settings", "tap Login");
 		Assert.Equal("100", PFAgent.Instance.FacebookId);
@@ -85,7 +85,7 @@ public class AccountTests
 	}
 
 	[Fact]
-	public void J8_Restart_takes_a_further_remote_save_and_overwrites_a_lesser_one() {
+	public void Restart_takes_a_further_remote_save_and_overwrites_a_lesser_one() {
 		GameRun.Start(WithFacebook);
 		GameRun.Do("tap Settings", "tap Login");
 		string _local = PlayerPrefs.GetString("MFSD");
@@ -102,7 +102,7 @@ public class AccountTests
 	}
 
 	[Fact]
-	public void J9_Signing_in_to_an_account_further_along_reloads_on_yes() {
+	public void Signing_in_to_an_account_further_along_reloads_on_yes() {
 		GameRun.Start(WithFacebook);
 		GameSystem.Instance.GameSave.SaveGame();
 		SeedUser("100", Edited(PlayerPrefs.GetString("MFSD"), 7, 9999));
@@ -114,7 +114,7 @@ public class AccountTests
 	}
 
 	[Fact]
-	public void J10_Google_Play_sign_in_adopts_the_cloud_slot_and_saves_go_to_it() {
+	public void Google_Play_sign_in_adopts_the_cloud_slot_and_saves_go_to_it() {
 		string _cloud = Edited(FirstSave(), 6, 7777);
 		GameRun.Start(d => File.WriteAllText(Path.Combine(d, "gameservice.json"), new JObject { ["slots"] = new JObject { ["1"] = _cloud } }.ToString()));
 		AssertProgress(1, 2000);
@@ -142,7 +142,7 @@ public class AccountTests
 	}
 
 	[Fact]
-	public void J11_An_outside_cloud_change_further_along_is_taken_and_reloads_on_yes() {
+	public void An_outside_cloud_change_further_along_is_taken_and_reloads_on_yes() {
 		GameRun.Start();
 		GameSystem.Instance.GameSave.SaveGame();
 		CloudChange(iCloudChangeReason.iCloudServerChange, "1", Edited(PlayerPrefs.GetString("MFSD"), 8, 8888));
@@ -181,7 +181,7 @@ public class AccountTests
 	}
 
 	[Fact]
-	public void J12_A_newer_config_version_asks_to_update_no_goes_on_yes_opens_the_store() {
+	public void A_newer_config_version_asks_to_update_no_goes_on_yes_opens_the_store() {
 		GameRun.Start(d => ConfigRow(17));
 		Assert.True(ParseManager.Instance.m_parseConfigLoaded);
 		Assert.Equal(17, ParseManager.Instance.Configuration.VERSION_CODE);
@@ -240,7 +240,7 @@ public class AccountTests
 	}
 
 	[Fact]
-	public void J13_Parse_account_calls_answer_success() {
+	public void Parse_account_calls_answer_success() {
 		GameRun.Start();
 		PFAgent _pf = PFAgent.Instance;
 		string _token = SpareSession("300");

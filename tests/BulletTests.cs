@@ -49,7 +49,7 @@ public class BulletTests
 	}
 
 	[Fact]
-	public void J47_Pooled_bullet_moves_kills_a_fish_returns_to_pool_and_leaves_at_the_boundary() {
+	public void Pooled_bullet_moves_kills_a_fish_returns_to_pool_and_leaves_at_the_boundary() {
 		GameRun.Start();
 		Transform _zone = new GameObject("Zone").transform;
 		FishCreature _fish = Creature(ObjectIdentity.FISH, 0f, 2f);

@@ -5,7 +5,7 @@ using static GameRun;
 using static GlobalDefination;
 using W = PopupSystem.PopupWindowType;
 
-// Card packs bought and given (J30, J31), card info and sale (J32) and the cards announcement (J33).
+// Card packs bought and given, card info and sale and the cards announcement.
 public class CardTests
 {
 	static CardSystem Cards { get { return CardSystem.Instance; } }
@@ -29,7 +29,7 @@ public class CardTests
 	}
 
 	[Fact]
-	public void J30_Buy_card_pays_announces_and_the_chips_lock_adds_the_cards() {
+	public void Buy_card_pays_announces_and_the_chips_lock_adds_the_cards() {
 		GameRun.Start();
 		Open<PopupJourneyChipsLock>(W.JOURNEY_CHIPS_LOCK).setLock(JourneyLevelLock.LOCK_1);
 		GameRun.Do("tap Unlock");
@@ -77,7 +77,7 @@ public class CardTests
 	}
 
 	[Fact]
-	public void J31_Free_card_gives_the_intro_cards_announces_and_saves() {
+	public void Free_card_gives_the_intro_cards_announces_and_saves() {
 		GameRun.Start();
 		PopupFreeCard _free = Open<PopupFreeCard>(W.FREE_CARD);
 		_free.setCardType(ShopCardType.INTRO);
@@ -102,7 +102,7 @@ public class CardTests
 	}
 
 	[Fact]
-	public void J32_Card_info_sells_a_card_for_its_price_and_saves_on_close() {
+	public void Card_info_sells_a_card_for_its_price_and_saves_on_close() {
 		GameRun.Start();
 		Cards.addCardAmount("B_s_01", 2);
 		GameDataManager.initGoldBank(100);
@@ -130,7 +130,7 @@ public class CardTests
 	}
 
 	[Fact]
-	public void J33_Robot_cards_are_announced_as_new_and_then_held() {
+	public void Robot_cards_are_announced_as_new_and_then_held() {
 		GameRun.Start();
 		Cards.generateFreeCard(3);
 		Engine.Run(1f);
@@ -140,7 +140,7 @@ public class CardTests
 	}
 
 	[Fact]
-	public void J33_Cards_announcement_lays_out_rows_shows_a_card_and_the_video_adds_a_chip() {
+	public void Cards_announcement_lays_out_rows_shows_a_card_and_the_video_adds_a_chip() {
 		GameRun.Start();
 		CardData[] _five = new[] { "A_s_01", "B_d_01", "C_d_01", "C_d_02", "C_s_02" }.Select(id => Cards.getCardFromId(id)).ToArray();
 		UnlockCards _pop = (UnlockCards)UnlockSystem.Instance.OpenPop(UnlockSystem.UnlockWindowType.UNLOCK_INGAME_CARD, PopInsertType.IMMEDIATE);

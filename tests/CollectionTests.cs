@@ -28,7 +28,7 @@ public class CollectionTests
 	}
 
 	[Fact]
-	public void J41_Collection_lists_zone_fish_switches_tabs_claims_a_star_and_goes_home_saving() {
+	public void Collection_lists_zone_fish_switches_tabs_claims_a_star_and_goes_home_saving() {
 		GameRun.Start();
 		Dictionary<string, FishCollection> _kills = GameDataManager.getFishKillDataFromMap(GameMap.CORALBAY);
 		_kills["z1_C_001S"] = new FishCollection { Kill = 60, Star = 1 };
@@ -94,7 +94,7 @@ public class CollectionTests
 	}
 
 	[Fact]
-	public void J42_End_button_counts_up_queues_zone_complete_and_tap_opens_collection_info() {
+	public void End_button_counts_up_queues_zone_complete_and_tap_opens_collection_info() {
 		GameRun.Start();
 		Dictionary<string, FishCollection> _kills = GameDataManager.getFishKillDataFromMap(GameMap.CORALBAY);
 		foreach(string _fish in FishManager.Instance.getZoneFishData(GameMap.CORALBAY).Keys.Take(13)) {

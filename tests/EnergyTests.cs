@@ -3,7 +3,7 @@ using Xunit;
 using static GameRun;
 using static GlobalDefination;
 
-// J26-J29: energy refill, revive, pause, video reward.
+// Energy refill, revive, pause, video reward.
 public class EnergyTests
 {
 	static void OpenBuyEnergy() {
@@ -28,7 +28,7 @@ public class EnergyTests
 	}
 
 	[Fact]
-	public void J26_Energy_refill_free_then_3_gems_video_adds_a_life_cap_unpaid() {
+	public void Energy_refill_free_then_3_gems_video_adds_a_life_cap_unpaid() {
 		GameRun.Start();
 		OpenBuyEnergy();
 		Assert.Equal("Free", Text("BUY_ENERGY(Clone)/Main/Refill/Cost"));
@@ -56,7 +56,7 @@ public class EnergyTests
 	}
 
 	[Fact]
-	public void J26_Offline_the_video_opens_the_no_video_dialog_and_gives_no_life() {
+	public void Offline_the_video_opens_the_no_video_dialog_and_gives_no_life() {
 		GameRun.Start();
 		OpenBuyEnergy();
 		GameRun.Do("offline", "pause", "resume", "tap Video", "wait 2");
@@ -66,7 +66,7 @@ public class EnergyTests
 	}
 
 	[Fact]
-	public void J27_Revive_paid_with_gems_counts_down_then_resumes() {
+	public void Revive_paid_with_gems_counts_down_then_resumes() {
 		GameRun.Start();
 		ToZone();
 		s_success = s_cancel = 0;
@@ -93,7 +93,7 @@ public class EnergyTests
 	}
 
 	[Fact]
-	public void J27_Revive_short_of_gems_offers_gems_then_video_or_cancel() {
+	public void Revive_short_of_gems_offers_gems_then_video_or_cancel() {
 		GameRun.Start();
 		ToZone();
 		s_success = s_cancel = 0;
@@ -116,7 +116,7 @@ public class EnergyTests
 	}
 
 	[Fact]
-	public void J28_Pause_resume_counts_down_back_resumes_home_loads_main_menu() {
+	public void Pause_resume_counts_down_back_resumes_home_loads_main_menu() {
 		GameRun.Start();
 		ToZone();
 		GameRun.Do("key escape");
@@ -141,7 +141,7 @@ public class EnergyTests
 	}
 
 	[Fact]
-	public void J29_Video_reward_watch_then_claim_adds_the_shown_reward() {
+	public void Video_reward_watch_then_claim_adds_the_shown_reward() {
 		GameRun.Start();
 		PopupSystem.Instance.OpenPop(PopupSystem.PopupWindowType.VIDEO_ADS, PopInsertType.IMMEDIATE, PopUpMethod.MOVE_TOP_CENTER);
 		Engine.Run(1f);

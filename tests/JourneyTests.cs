@@ -6,7 +6,7 @@ using Xunit;
 using static GameRun;
 using static GlobalDefination;
 
-// Journey progress and chips gate (J37), high scores (J38), friends' zone board (J39), journey board and map (J40).
+// Journey progress and chips gate, high scores, friends' zone board, journey board and map.
 public class JourneyTests
 {
 	static JourneySystem Journey { get { return JourneySystem.Instance; } }
@@ -49,7 +49,7 @@ public class JourneyTests
 	}
 
 	[Fact]
-	public void J37_Levels_unlock_to_the_gate_the_chips_lock_opens_it_and_records_survive_a_restart() {
+	public void Levels_unlock_to_the_gate_the_chips_lock_opens_it_and_records_survive_a_restart() {
 		GameRun.Start();
 		GameDataManager.initPlayerLevel(8);
 		Journey.checkGameMapAvailability();
@@ -107,7 +107,7 @@ public class JourneyTests
 	}
 
 	[Fact]
-	public void J38_High_scores_show_a_levels_best_or_empty() {
+	public void High_scores_show_a_levels_best_or_empty() {
 		GameRun.Start();
 		Journey.setCurrentLevel(5);
 		Journey.addScoreToLevel(1234567, PowerType.SPIKE, new[] { "A_s_01", "-1", "B_d_02" });
@@ -131,7 +131,7 @@ public class JourneyTests
 	}
 
 	[Fact]
-	public void J39_Zone_board_lists_friends_and_player_sorted_then_answers_from_the_cache() {
+	public void Zone_board_lists_friends_and_player_sorted_then_answers_from_the_cache() {
 		StartWithFriends();
 		Row("CORALBAY_SCORE", "f1", "score", 700);
 		Row("CORALBAY_SCORE", "f2", "score", 300);
@@ -159,7 +159,7 @@ public class JourneyTests
 	}
 
 	[Fact]
-	public void J40_Journey_board_per_level_and_friends_on_the_map() {
+	public void Journey_board_per_level_and_friends_on_the_map() {
 		StartWithFriends();
 		Row("JOURNEY_SCORE_00", "f1", "level_3", 800);
 		Row("JOURNEY_SCORE_00", "f2", "level_3", 200);

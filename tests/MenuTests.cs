@@ -19,7 +19,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J43_Map_buttons_open_settings_google_play_inventory_shop_and_collection() {
+	public void Map_buttons_open_settings_google_play_inventory_shop_and_collection() {
 		GameRun.Start();
 		GameRun.Do("tap Settings");
 		Assert.True(PopupSystem.Instance.HasAnyPopAppear());
@@ -41,7 +41,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J44_Journey_from_the_map_plays_the_furthest_open_level() {
+	public void Journey_from_the_map_plays_the_furthest_open_level() {
 		GameRun.Start();
 		GameDataManager.initPlayerLevel(8);
 		GameDataManager.setGameMapLevel(GameMap.JOURNEY, GameMapLevel.UNLOCKED);
@@ -59,7 +59,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J44_Play_with_a_life_uses_it_and_starts_the_zone() {
+	public void Play_with_a_life_uses_it_and_starts_the_zone() {
 		GameRun.Start();
 		GameRun.Do("tap CoralBay");
 		Assert.Equal(MainMenuState.BOOST, GameSystem.Instance.MenuState);
@@ -76,7 +76,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J44_Play_without_a_life_opens_buy_energy() {
+	public void Play_without_a_life_opens_buy_energy() {
 		GameRun.Start();
 		NoLives();
 		GameRun.Do("tap CoralBay", "tap Play", "wait 1");
@@ -86,7 +86,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J45_Escape_on_the_main_menu_closes_popup_inventory_weapon_page_then_quits() {
+	public void Escape_on_the_main_menu_closes_popup_inventory_weapon_page_then_quits() {
 		GameRun.Start();
 		GameRun.Do("tap CoralBay", "tap CardBoost");
 		Assert.True(MainMenuControl.Instance.m_cardInventory.IsShown);
@@ -106,7 +106,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J45_Escape_in_shop_collection_credit_and_zones() {
+	public void Escape_in_shop_collection_credit_and_zones() {
 		GameRun.Start();
 		GameRun.Do("tap CoralBay", "tap CustomizeShop", "wait 1");
 		Assert.Equal("Shop", Scene());
@@ -138,7 +138,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J46_Gear_values_and_level_unlock_lists_follow_the_tables() {
+	public void Gear_values_and_level_unlock_lists_follow_the_tables() {
 		GameRun.Start();
 		GameSystem _game = GameSystem.Instance;
 		Assert.Equal(0f, _game.GetBurstTankTimerValue);
@@ -166,7 +166,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J50_Processing_layer_appears_once_under_the_ui_camera_and_goes() {
+	public void Processing_layer_appears_once_under_the_ui_camera_and_goes() {
 		GameRun.Start();
 		GameSystem.Instance.ShowUIBlockProcessingLayer(true);
 		GameSystem.Instance.ShowUIBlockProcessingLayer(true);
@@ -182,7 +182,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J51_Cross_promo_shows_an_interstitial_only_under_its_rules() {
+	public void Cross_promo_shows_an_interstitial_only_under_its_rules() {
 		GameRun.Start();
 		GameSystem _game = GameSystem.Instance;
 		_game.m_gameCount = 1;

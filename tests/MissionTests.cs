@@ -21,7 +21,7 @@ public class MissionTests
 	}
 
 	[Fact]
-	public void J34_Four_distinct_fish_of_a_rarity_complete_the_zone_mission_and_reset_clears_it() {
+	public void Four_distinct_fish_of_a_rarity_complete_the_zone_mission_and_reset_clears_it() {
 		GameRun.Start();
 		foreach(string _fish in new[] { "z1_R_001M", "z1_R_002L", "z1_R_001M", "z1_R_003M" }) {
 			Mission.AddMissionFish(_fish, GameMap.CORALBAY, FishRarity.RARE);
@@ -56,7 +56,7 @@ public class MissionTests
 	}
 
 	[Fact]
-	public void J35_Daily_quest_is_made_counts_completes_goes_on_and_stops_after_three() {
+	public void Daily_quest_is_made_counts_completes_goes_on_and_stops_after_three() {
 		DailyMissionRecord _quest = StartWithOneFishKilled();
 		// Fewer than four weapons unlocked: a quest on a killed normal fish, target within its range.
 		Assert.Equal(DailyMissionType.FISH, _quest.m_type);
@@ -92,7 +92,7 @@ public class MissionTests
 	}
 
 	[Fact]
-	public void J35_ShowDailyMissionPopup_shows_the_quest_with_reward_drawers() {
+	public void ShowDailyMissionPopup_shows_the_quest_with_reward_drawers() {
 		DailyMissionRecord _quest = StartWithOneFishKilled();
 		Mission.AddDailyMission(3);
 		Mission.ShowDailyMissionPopup(true);
@@ -163,7 +163,7 @@ public class MissionTests
 	}
 
 	[Fact]
-	public void J36_Mission_rewards_come_from_the_tables_within_the_caps() {
+	public void Mission_rewards_come_from_the_tables_within_the_caps() {
 		GameRun.Start();
 		int[] _gold = { 4000, 6000, 10000, 14000, 18000 }, _gem = { 2, 3, 5, 7, 9 };
 		for(int i = 0; i < 100; i++) {

@@ -42,7 +42,7 @@ public class OldSaveTests
 	}
 
 	[Fact]
-	public void J5_Old_saves_load_with_their_values_and_next_save_stamps_5() {
+	public void Old_saves_load_with_their_values_and_next_save_stamps_5() {
 		foreach(string _version in new[] { "0.9.0", "1.0.2", "1.2.0", "1.2.3", "2.0.0", "2.0.1", "2.1.0", "2.3.1", "3.1.0", "3.4.1", "4" }) {
 			StartWithSave(OldSave(_version));
 			Assert.True(GameSystem.Instance.m_isDataLoaded, _version);
@@ -63,7 +63,7 @@ public class OldSaveTests
 	}
 
 	[Fact]
-	public void J6_Damaged_save_is_retried_then_replaced_by_a_fresh_start() {
+	public void Damaged_save_is_retried_then_replaced_by_a_fresh_start() {
 		StartWithSave("{\"PLD\":\"7\",");
 		Assert.True(GameSystem.Instance.m_isDataLoaded);
 		Assert.Equal(1, GameDataManager.PlayerLevel);

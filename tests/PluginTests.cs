@@ -4,11 +4,11 @@ using UnityEngine;
 using Xunit;
 using static GameRun;
 
-// The native plug-in (J48) and the daily reminder (J49), from a running program.
+// The native plug-in and the daily reminder, from a running program.
 public class PluginTests
 {
 	[Fact]
-	public void J48_Dialogs_return_the_typed_answer_and_toast_and_share_print() {
+	public void Dialogs_return_the_typed_answer_and_toast_and_share_print() {
 		GameRun.Start();
 		PluginAgent _plugin = PluginAgent.Instance;
 		List<string> _answers = new List<string>();
@@ -29,7 +29,7 @@ public class PluginTests
 	}
 
 	[Fact]
-	public void J48_Network_check_follows_the_device_and_offline_FB_login_says_no_internet() {
+	public void Network_check_follows_the_device_and_offline_FB_login_says_no_internet() {
 		GameRun.Start();
 		Assert.True(PluginAgent.Instance.isNetworkAvailable);
 		GameRun.Do("offline", "pause", "resume");
@@ -50,7 +50,7 @@ public class PluginTests
 	}
 
 	[Fact]
-	public void J49_Pause_schedules_the_1930_reminder_at_least_48h_ahead_and_resume_clears_it() {
+	public void Pause_schedules_the_1930_reminder_at_least_48h_ahead_and_resume_clears_it() {
 		GameRun.Start();
 		DateTime _before = DateTime.Now;
 		string _shown = Printed("pause");

@@ -4,7 +4,7 @@ using static GameRun;
 using static GlobalDefination;
 using W = PopupSystem.PopupWindowType;
 
-// Popup queue (J14), alert dialog (J15) and the small popups (J16), from a running program.
+// Popup queue, alert dialog and the small popups, from a running program.
 public class PopupTests
 {
 	static PopupBase Open(W type, PopInsertType insert = PopInsertType.QUEUE, PopUpMethod method = PopUpMethod.DIRECT) {
@@ -14,7 +14,7 @@ public class PopupTests
 	}
 
 	[Fact]
-	public void J14_Queue_shows_in_order_immediate_goes_over_and_back_closes_the_top() {
+	public void Queue_shows_in_order_immediate_goes_over_and_back_closes_the_top() {
 		GameRun.Start();
 		PopupBase _first = Open(W.CARD_INTRODUCTION), _second = Open(W.REMOVE_ACTIVE);
 		Assert.True(Shown(_first));
@@ -62,7 +62,7 @@ public class PopupTests
 	}
 
 	[Fact]
-	public void J15_Alert_dialog_shows_its_texts_and_reports_the_tapped_button() {
+	public void Alert_dialog_shows_its_texts_and_reports_the_tapped_button() {
 		GameRun.Start();
 		int _tapped = -1;
 		for(int i = 0; i < 2; i++) {
@@ -84,7 +84,7 @@ public class PopupTests
 	}
 
 	[Fact]
-	public void J16_Small_popups_show_their_texts_and_their_buttons_give_their_results() {
+	public void Small_popups_show_their_texts_and_their_buttons_give_their_results() {
 		GameRun.Start();
 		PopupCardIntro _intro = (PopupCardIntro)Open(W.CARD_INTRODUCTION);
 		_intro.setSloganText("Collect the chips");

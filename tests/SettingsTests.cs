@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 using static GameRun;
 
-// Settings (J18), language switch (J19) and the Google Play popup (J20), from the main menu of a running program.
+// Settings, language switch and the Google Play popup, from the main menu of a running program.
 public class SettingsTests
 {
 	static T Pop<T>(string name) where T : Component {
@@ -13,7 +13,7 @@ public class SettingsTests
 	}
 
 	[Fact]
-	public void J18_Settings_toggles_sound_and_music_shows_more_games_closes_and_opens_the_credits() {
+	public void Settings_toggles_sound_and_music_shows_more_games_closes_and_opens_the_credits() {
 		GameRun.Start();
 		GameRun.Do("tap Settings");
 		PopupSettings _pop = Pop<PopupSettings>("SETTINGS");
@@ -78,7 +78,7 @@ public class SettingsTests
 	}
 
 	[Fact]
-	public void J19_Another_language_restarts_at_the_splash_loader_with_its_strings_and_assets() {
+	public void Another_language_restarts_at_the_splash_loader_with_its_strings_and_assets() {
 		GameRun.Start();
 		GameRun.Do("tap Settings", "tap Languages");
 		PopupSwitchLanguages _pop = Pop<PopupSwitchLanguages>("LANGUAGES");
@@ -114,7 +114,7 @@ public class SettingsTests
 	}
 
 	[Fact]
-	public void J20_Google_play_signs_in_shows_achievements_and_leaderboards_and_signs_out() {
+	public void Google_play_signs_in_shows_achievements_and_leaderboards_and_signs_out() {
 		// An account signed in on this device before: its data is already the local one.
 		GameRun.Start(d => File.WriteAllText(Path.Combine(d, "gameservice.json"), "{\"account\":\"player-1\",\"signedIn\":false}"));
 		GameRun.Do("tap GooglePlay");

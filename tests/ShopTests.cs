@@ -4,7 +4,7 @@ using Xunit;
 using static GameRun;
 using static GlobalDefination;
 
-// J21-J25: money, store purchases, restore, limited-time offer, shop badge.
+// Money, store purchases, restore, limited-time offer, shop badge.
 public class ShopTests
 {
 	static void AssertPacks(string pop, params string[] amountAndPrice) {
@@ -16,7 +16,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void J21_Spend_lowers_toolkits_and_shortfall_offers_packs() {
+	public void Spend_lowers_toolkits_and_shortfall_offers_packs() {
 		GameRun.Start();
 		Assert.True(GameSystem.BuyItemWith(MissionRewardType.COIN, 500));
 		Assert.True(GameSystem.BuyItemWith(MissionRewardType.GEM, 2));
@@ -37,7 +37,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void J22_Store_buttons_answer_unpaid_and_a_paid_answer_grants_announces_and_saves() {
+	public void Store_buttons_answer_unpaid_and_a_paid_answer_grants_announces_and_saves() {
 		GameRun.Start();
 		GameSystem.BuyItemWithGameGem(50, true);
 		Engine.Run(1f);
@@ -70,7 +70,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void J22_Shop_screen_lists_the_premium_items_and_a_tap_answers_unpaid() {
+	public void Shop_screen_lists_the_premium_items_and_a_tap_answers_unpaid() {
 		GameRun.Start();
 		GameRun.Do("tap Shop", "wait 1");
 		string _screen = GameRun.Do("screen");
@@ -93,14 +93,14 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void J23_Restore_finds_no_purchase() {
+	public void Restore_finds_no_purchase() {
 		GameRun.Start();
 		GameRun.Do("tap Settings", "wait 1", "tap Restore");
 		Assert.Equal("No purchase to restore", AndroidDevice.OpenDialog.Body);
 	}
 
 	[Fact]
-	public void J24_Limited_offer_counts_down_48_hours_and_ends_by_the_rules() {
+	public void Limited_offer_counts_down_48_hours_and_ends_by_the_rules() {
 		GameRun.Start();
 		ShopSystem.Instance.startLimitedTimeOffer(3);
 		Assert.True(ShopSystem.Instance.isLimitedTimeOfferNow);
@@ -136,7 +136,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void J25_Shop_badge_counts_what_the_player_can_afford() {
+	public void Shop_badge_counts_what_the_player_can_afford() {
 		GameRun.Start();
 		int _count;
 		ShopSelectionPage _page;

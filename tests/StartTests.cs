@@ -20,7 +20,7 @@ public class StartTests
 	}
 
 	[Fact]
-	public void J1_J2_First_start_reaches_main_menu_with_first_run_values() {
+	public void First_start_reaches_main_menu_with_first_run_values() {
 		GameRun.Start();
 		Assert.True(GameSystem.Instance.m_isDataLoaded);
 		AssertFirstRun();
@@ -38,7 +38,7 @@ public class StartTests
 	}
 
 	[Fact]
-	public void J3_Save_writes_every_key_and_next_start_loads_it() {
+	public void Save_writes_every_key_and_next_start_loads_it() {
 		CultureInfo _culture = CultureInfo.CurrentCulture;
 		try {
 			GameRun.Start();
@@ -66,7 +66,7 @@ public class StartTests
 	}
 
 	[Fact]
-	public void J4_Reset_gives_first_run_values() {
+	public void Reset_gives_first_run_values() {
 		GameRun.Start();
 		GameSystem.AddToBank(MissionRewardType.COIN, 500);
 		GameSystem.Instance.GameSave.SaveGame();

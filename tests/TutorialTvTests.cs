@@ -4,7 +4,7 @@ using Xunit;
 public class TutorialTvTests
 {
 	[Fact]
-	public void J52_Tutorial_tv_slides_mine_fires_consumes_types_and_closes_once_eel_is_done() {
+	public void Tutorial_tv_slides_mine_fires_consumes_types_and_closes_once_eel_is_done() {
 		GameRun.Start();
 		AudioManager _audio = MonoSingleton<AudioManager>.Instance;
 		PopupTVUI _tv = (PopupTVUI)PopupSystem.Instance.OpenPop(PopupSystem.PopupWindowType.TUTORIAL_TV);

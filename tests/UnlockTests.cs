@@ -4,7 +4,7 @@ using static GameRun;
 using static GlobalDefination;
 using U = UnlockSystem.UnlockWindowType;
 
-// Unlock announcements (J17) and the rules of their queue, from a running program.
+// Unlock announcements and the rules of their queue, from a running program.
 public class UnlockTests
 {
 	static UnlockSystem Unlocks => Singleton<UnlockSystem>.Instance;
@@ -14,7 +14,7 @@ public class UnlockTests
 	}
 
 	[Fact]
-	public void J17_Announcements_show_their_content_in_order_and_close_by_themselves_or_on_tap() {
+	public void Announcements_show_their_content_in_order_and_close_by_themselves_or_on_tap() {
 		GameRun.Start();
 		GameObject _player = new GameObject("Player");
 		PlayerCharacter _char = _player.AddComponent<PlayerCharacter>();
