@@ -1421,7 +1421,7 @@ public class GameSaveSystem : ScriptableObject
 		{
 			// Each Load* catches its own errors, so one bad section leaves that subsystem as it
 			// was and loading continues.
-			string _saveGameData = (string)m_data[PLAYER_SAVE_DATA];
+			string _saveGameData = m_data[PLAYER_SAVE_DATA];
 			GameData _gameData = JsonMapper.ToObject<GameData>(_saveGameData);
 				
 			// A null result (for example from empty text) leaves the current values in place.
@@ -1454,7 +1454,7 @@ public class GameSaveSystem : ScriptableObject
 	{	
 		try
 		{
-			string _saveGameData = (string)m_data[PLAYER_FREE_GOLD];
+			string _saveGameData = m_data[PLAYER_FREE_GOLD];
 			FreeGoldData _data = JsonMapper.ToObject<FreeGoldData>(_saveGameData);
 				
 			if(_data != null)
@@ -1480,7 +1480,7 @@ public class GameSaveSystem : ScriptableObject
 	{	
 		try
 		{
-			string _saveGameData = (string)m_data[ACHIEVEMENT_SAVE_DATA];
+			string _saveGameData = m_data[ACHIEVEMENT_SAVE_DATA];
 			AchievementSaveData[] _data = Util.readData<AchievementSaveData>(_saveGameData);
 				
 			if(_data != null)
@@ -1506,7 +1506,7 @@ public class GameSaveSystem : ScriptableObject
 	{	
 		try
 		{
-			string _saveGameData = (string)m_data[WEAPON_MINE_SAVE_DATA];
+			string _saveGameData = m_data[WEAPON_MINE_SAVE_DATA];
 			List<MineData> _data = JsonMapper.ToObject<List<MineData>>(_saveGameData);
 				
 			if(_data != null)
@@ -1537,7 +1537,7 @@ public class GameSaveSystem : ScriptableObject
 	{	
 		try
 		{
-			string _saveGameData = (string)m_data[UTILITY_SAVE_DATA];
+			string _saveGameData = m_data[UTILITY_SAVE_DATA];
 			UtilityData _gameData = JsonMapper.ToObject<UtilityData>(_saveGameData);
 				
 			if(_gameData != null)
@@ -1568,7 +1568,7 @@ public class GameSaveSystem : ScriptableObject
 		try
 		{
 			// Fish Counting
-			string _saveGameData = (string)m_data[FISH_COLLECTION_SAVE_DATA];
+			string _saveGameData = m_data[FISH_COLLECTION_SAVE_DATA];
 			FishCollectionData _gameData = JsonMapper.ToObject<FishCollectionData>(_saveGameData);
 					
 			if(_gameData != null)
@@ -1593,7 +1593,7 @@ public class GameSaveSystem : ScriptableObject
 	{	
 		try
 		{
-			string _saveGameData = (string)m_data[TUTORIAL_SAVE_DATA];
+			string _saveGameData = m_data[TUTORIAL_SAVE_DATA];
 			List<TutorialData> _data = JsonMapper.ToObject<List<TutorialData>>(_saveGameData);
 				
 			if(_data != null)
@@ -1618,7 +1618,7 @@ public class GameSaveSystem : ScriptableObject
 	{	
 		try
 		{
-			string _saveGameData = (string)m_data[GAME_MAP_SAVE_DATA];
+			string _saveGameData = m_data[GAME_MAP_SAVE_DATA];
 			List<GameMapData> _data = JsonMapper.ToObject<List<GameMapData>>(_saveGameData);
 				
 			if(_data != null)
@@ -1652,7 +1652,7 @@ public class GameSaveSystem : ScriptableObject
 	{	
 		try
 		{
-			string _saveGameData = (string)m_data[GAME_MISSION_SAVE_DATA];
+			string _saveGameData = m_data[GAME_MISSION_SAVE_DATA];
 			MissionSaveData _gameData = JsonMapper.ToObject<MissionSaveData>(_saveGameData);
 				
 			if(_gameData != null)
@@ -1705,7 +1705,7 @@ public class GameSaveSystem : ScriptableObject
 	{	
 		try
 		{
-			string _saveGameData = (string)m_data[PLAYER_LIFE_SAVE_DATA];
+			string _saveGameData = m_data[PLAYER_LIFE_SAVE_DATA];
 			PlayerLifeData _data = JsonMapper.ToObject<PlayerLifeData>(_saveGameData);
 				
 			if(_data != null)
@@ -1731,7 +1731,7 @@ public class GameSaveSystem : ScriptableObject
 	{	
 		try
 		{
-			string _saveGameData = (string)m_data[GAME_LAST_RECORD_DATA];
+			string _saveGameData = m_data[GAME_LAST_RECORD_DATA];
 			LastSaveRecordData _data = JsonMapper.ToObject<LastSaveRecordData>(_saveGameData);
 				
 			if(_data != null)
@@ -1761,7 +1761,7 @@ public class GameSaveSystem : ScriptableObject
 	{
 		try
 		{
-			string _saveGameData = (string)m_data[PLAYER_CARD_DATA];
+			string _saveGameData = m_data[PLAYER_CARD_DATA];
 			// Unlike the other loaders this has no null check: the parsed value, even null, goes
 			// straight to the card system.
 			CardSaveData _data = JsonMapper.ToObject<CardSaveData>(_saveGameData);
@@ -1783,7 +1783,7 @@ public class GameSaveSystem : ScriptableObject
 	{
 		try
 		{
-			string _saveGameData = (string)m_data[PLAYER_JOURNEY_DATA];
+			string _saveGameData = m_data[PLAYER_JOURNEY_DATA];
 			// Empty journey data (as in upgraded saves) keeps the journey system's reset state.
 			if(!string.IsNullOrEmpty(_saveGameData))
 			{
@@ -1806,7 +1806,7 @@ public class GameSaveSystem : ScriptableObject
     {
         try
         {
-			string _saveGameData = (string)m_data[PLAYER_LIMIT_OFFER_DATA];
+			string _saveGameData = m_data[PLAYER_LIMIT_OFFER_DATA];
 			// Empty offer data is skipped, leaving the shop's current offer state.
 			if(!string.IsNullOrEmpty(_saveGameData))
 			{
@@ -1848,7 +1848,7 @@ public class GameSaveSystem : ScriptableObject
 			case "0.9.0":
 				try
 				{
-					string _utilSaveGameData = (string)m_data[UTILITY_SAVE_DATA];
+					string _utilSaveGameData = m_data[UTILITY_SAVE_DATA];
 					UtilityDataV090 _utilData = JsonMapper.ToObject<UtilityDataV090>(_utilSaveGameData);
 					UtilityData _gameData = new UtilityData();
 					
@@ -1868,7 +1868,7 @@ public class GameSaveSystem : ScriptableObject
 				// Save Data Integrity check
 				try
 				{
-					string _saveGameData = (string)m_data[PLAYER_SAVE_DATA];
+					string _saveGameData = m_data[PLAYER_SAVE_DATA];
 					GameDataV090 _gameData = JsonMapper.ToObject<GameDataV090>(_saveGameData);
 					GameData _saveData = new GameData();
 				
@@ -1895,7 +1895,7 @@ public class GameSaveSystem : ScriptableObject
 				// Player Life Data
 				try
 				{
-					string _saveGameData = (string)m_data[PLAYER_LIFE_SAVE_DATA];
+					string _saveGameData = m_data[PLAYER_LIFE_SAVE_DATA];
 					PlayerLifeData _data = JsonMapper.ToObject<PlayerLifeData>(_saveGameData);
 						
 					if(_data != null)
@@ -1917,7 +1917,7 @@ public class GameSaveSystem : ScriptableObject
 				// Game Map Data
 				try
 				{
-					string _saveGameData = (string)m_data[GAME_MAP_SAVE_DATA];
+					string _saveGameData = m_data[GAME_MAP_SAVE_DATA];
 					List<GameMapDataV124> _dataPre = JsonMapper.ToObject<List<GameMapDataV124>>(_saveGameData);
 					List<GameMapData> _data = new List<GameMapData>();
 	
@@ -1954,7 +1954,7 @@ public class GameSaveSystem : ScriptableObject
 				// Free Gold Data Integrity check
 				try
 				{
-					string _saveGameData = (string)m_data[PLAYER_FREE_GOLD];
+					string _saveGameData = m_data[PLAYER_FREE_GOLD];
 					FreeGoldData _gameData = JsonMapper.ToObject<FreeGoldData>(_saveGameData);
 				
 					if(_gameData != null)
@@ -1975,7 +1975,7 @@ public class GameSaveSystem : ScriptableObject
 				
 				try
 				{
-					string _saveGameData = (string)m_data[FISH_COLLECTION_SAVE_DATA];
+					string _saveGameData = m_data[FISH_COLLECTION_SAVE_DATA];
 					FishCollectionDataV310 _fishData = JsonMapper.ToObject<FishCollectionDataV310>(_saveGameData);
 					FishCollectionData _gameData = new FishCollectionData();
 		
@@ -2022,7 +2022,7 @@ public class GameSaveSystem : ScriptableObject
 				// Save Data Integrity check
 				try
 				{
-					string _saveGameData = (string)m_data[PLAYER_SAVE_DATA];
+					string _saveGameData = m_data[PLAYER_SAVE_DATA];
 					GameDataV103 _gameData = JsonMapper.ToObject<GameDataV103>(_saveGameData);
 					GameData _saveData = new GameData();
 				
@@ -2047,7 +2047,7 @@ public class GameSaveSystem : ScriptableObject
 				// Player Life Data
 				try
 				{
-					string _saveGameData = (string)m_data[PLAYER_LIFE_SAVE_DATA];
+					string _saveGameData = m_data[PLAYER_LIFE_SAVE_DATA];
 					PlayerLifeData _data = JsonMapper.ToObject<PlayerLifeData>(_saveGameData);
 						
 					if(_data != null)
@@ -2067,7 +2067,7 @@ public class GameSaveSystem : ScriptableObject
 				// Game Map Data
 				try
 				{
-					string _saveGameData = (string)m_data[GAME_MAP_SAVE_DATA];
+					string _saveGameData = m_data[GAME_MAP_SAVE_DATA];
 					List<GameMapDataV124> _dataPre = JsonMapper.ToObject<List<GameMapDataV124>>(_saveGameData);
 					List<GameMapData> _data = new List<GameMapData>();
 	
@@ -2100,7 +2100,7 @@ public class GameSaveSystem : ScriptableObject
 				// Free Gold Data Integrity check
 				try
 				{
-					string _saveGameData = (string)m_data[PLAYER_FREE_GOLD];
+					string _saveGameData = m_data[PLAYER_FREE_GOLD];
 					FreeGoldData _gameData = JsonMapper.ToObject<FreeGoldData>(_saveGameData);
 				
 					if(_gameData != null)
@@ -2118,7 +2118,7 @@ public class GameSaveSystem : ScriptableObject
 				
 				try
 				{
-					string _saveGameData = (string)m_data[FISH_COLLECTION_SAVE_DATA];
+					string _saveGameData = m_data[FISH_COLLECTION_SAVE_DATA];
 					FishCollectionDataV310 _fishData = JsonMapper.ToObject<FishCollectionDataV310>(_saveGameData);
 					FishCollectionData _gameData = new FishCollectionData();
 		
@@ -2160,7 +2160,7 @@ public class GameSaveSystem : ScriptableObject
 				// Save Data Integrity check
 				try
 				{
-					string _saveGameData = (string)m_data[PLAYER_SAVE_DATA];
+					string _saveGameData = m_data[PLAYER_SAVE_DATA];
 					GameDataV211 _gameData = JsonMapper.ToObject<GameDataV211>(_saveGameData);
 					GameData _saveData = new GameData();
 				
@@ -2187,7 +2187,7 @@ public class GameSaveSystem : ScriptableObject
 				// Player Life Data
 				try
 				{
-					string _saveGameData = (string)m_data[PLAYER_LIFE_SAVE_DATA];
+					string _saveGameData = m_data[PLAYER_LIFE_SAVE_DATA];
 					PlayerLifeData _data = JsonMapper.ToObject<PlayerLifeData>(_saveGameData);
 						
 					if(_data != null)
@@ -2207,7 +2207,7 @@ public class GameSaveSystem : ScriptableObject
 				// Game Map Data
 				try
 				{
-					string _saveGameData = (string)m_data[GAME_MAP_SAVE_DATA];
+					string _saveGameData = m_data[GAME_MAP_SAVE_DATA];
 					List<GameMapDataV124> _dataPre = JsonMapper.ToObject<List<GameMapDataV124>>(_saveGameData);
 					List<GameMapData> _data = new List<GameMapData>();
 	
@@ -2240,7 +2240,7 @@ public class GameSaveSystem : ScriptableObject
 				// Free Gold Data Integrity check
 				try
 				{
-					string _saveGameData = (string)m_data[PLAYER_FREE_GOLD];
+					string _saveGameData = m_data[PLAYER_FREE_GOLD];
 					FreeGoldData _gameData = JsonMapper.ToObject<FreeGoldData>(_saveGameData);
 				
 					if(_gameData != null)
@@ -2258,7 +2258,7 @@ public class GameSaveSystem : ScriptableObject
 				
 				try
 				{
-					string _saveGameData = (string)m_data[FISH_COLLECTION_SAVE_DATA];
+					string _saveGameData = m_data[FISH_COLLECTION_SAVE_DATA];
 					FishCollectionDataV310 _fishData = JsonMapper.ToObject<FishCollectionDataV310>(_saveGameData);
 					FishCollectionData _gameData = new FishCollectionData();
 		
@@ -2300,7 +2300,7 @@ public class GameSaveSystem : ScriptableObject
 				// Save Data Integrity check
 				try
 				{
-					string _saveGameData = (string)m_data[PLAYER_SAVE_DATA];
+					string _saveGameData = m_data[PLAYER_SAVE_DATA];
 					GameDataV211 _gameData = JsonMapper.ToObject<GameDataV211>(_saveGameData);
 					GameData _saveData = new GameData();
 				
@@ -2325,7 +2325,7 @@ public class GameSaveSystem : ScriptableObject
 				// Game Map Data
 				try
 				{
-					string _saveGameData = (string)m_data[GAME_MAP_SAVE_DATA];
+					string _saveGameData = m_data[GAME_MAP_SAVE_DATA];
 					List<GameMapDataV124> _dataPre = JsonMapper.ToObject<List<GameMapDataV124>>(_saveGameData);
 					List<GameMapData> _data = new List<GameMapData>();
 	
@@ -2358,7 +2358,7 @@ public class GameSaveSystem : ScriptableObject
 				// Free Gold Data Integrity check
 				try
 				{
-					string _saveGameData = (string)m_data[PLAYER_FREE_GOLD];
+					string _saveGameData = m_data[PLAYER_FREE_GOLD];
 					FreeGoldData _gameData = JsonMapper.ToObject<FreeGoldData>(_saveGameData);
 				
 					if(_gameData != null)
@@ -2374,7 +2374,7 @@ public class GameSaveSystem : ScriptableObject
 								
 				try
 				{
-					string _saveGameData = (string)m_data[FISH_COLLECTION_SAVE_DATA];
+					string _saveGameData = m_data[FISH_COLLECTION_SAVE_DATA];
 					FishCollectionDataV310 _fishData = JsonMapper.ToObject<FishCollectionDataV310>(_saveGameData);
 					FishCollectionData _gameData = new FishCollectionData();
 		
@@ -2415,7 +2415,7 @@ public class GameSaveSystem : ScriptableObject
 				// Save Data Integrity check
 				try
 				{
-					string _saveGameData = (string)m_data[PLAYER_SAVE_DATA];
+					string _saveGameData = m_data[PLAYER_SAVE_DATA];
 					GameDataV211 _gameData = JsonMapper.ToObject<GameDataV211>(_saveGameData);
 					GameData _saveData = new GameData();
 				
@@ -2440,7 +2440,7 @@ public class GameSaveSystem : ScriptableObject
 				// Game Map Data
 				try
 				{
-					string _saveGameData = (string)m_data[GAME_MAP_SAVE_DATA];
+					string _saveGameData = m_data[GAME_MAP_SAVE_DATA];
 					List<GameMapDataV200> _dataPre = JsonMapper.ToObject<List<GameMapDataV200>>(_saveGameData);
 					List<GameMapData> _data = new List<GameMapData>();
 	
@@ -2465,7 +2465,7 @@ public class GameSaveSystem : ScriptableObject
 				{
 					// Older card data is fed to the card system and written back in its current
 					// format.
-					string _cardSaveDataString = (string)m_data[PLAYER_CARD_DATA];
+					string _cardSaveDataString = m_data[PLAYER_CARD_DATA];
 					CardSaveDataV210 _cardSaveData = JsonMapper.ToObject<CardSaveDataV210>(_cardSaveDataString);
 
 					if(_cardSaveData != null)
@@ -2482,7 +2482,7 @@ public class GameSaveSystem : ScriptableObject
 				// Free Gold Data Integrity check
 				try
 				{
-					string _saveGameData = (string)m_data[PLAYER_FREE_GOLD];
+					string _saveGameData = m_data[PLAYER_FREE_GOLD];
 					FreeGoldData _gameData = JsonMapper.ToObject<FreeGoldData>(_saveGameData);
 				
 					if(_gameData != null)
@@ -2500,7 +2500,7 @@ public class GameSaveSystem : ScriptableObject
 				
 				try
 				{
-					string _saveGameData = (string)m_data[FISH_COLLECTION_SAVE_DATA];
+					string _saveGameData = m_data[FISH_COLLECTION_SAVE_DATA];
 					FishCollectionDataV310 _fishData = JsonMapper.ToObject<FishCollectionDataV310>(_saveGameData);
 					FishCollectionData _gameData = new FishCollectionData();
 		
@@ -2540,7 +2540,7 @@ public class GameSaveSystem : ScriptableObject
 				// Save Data Integrity check
 				try
 				{
-					string _saveGameData = (string)m_data[PLAYER_SAVE_DATA];
+					string _saveGameData = m_data[PLAYER_SAVE_DATA];
 					GameDataV211 _gameData = JsonMapper.ToObject<GameDataV211>(_saveGameData);
 					GameData _saveData = new GameData();
 				
@@ -2564,7 +2564,7 @@ public class GameSaveSystem : ScriptableObject
 				// Mission Card Integrity check
 				try
 				{
-					string _cardSaveDataString = (string)m_data[PLAYER_CARD_DATA];
+					string _cardSaveDataString = m_data[PLAYER_CARD_DATA];
 					CardSaveDataV210 _cardSaveData = JsonMapper.ToObject<CardSaveDataV210>(_cardSaveDataString);
 
 					if(_cardSaveData != null)
@@ -2581,7 +2581,7 @@ public class GameSaveSystem : ScriptableObject
 				// Free Gold Data Integrity check
 				try
 				{
-					string _saveGameData = (string)m_data[PLAYER_FREE_GOLD];
+					string _saveGameData = m_data[PLAYER_FREE_GOLD];
 					FreeGoldData _gameData = JsonMapper.ToObject<FreeGoldData>(_saveGameData);
 				
 					if(_gameData != null)
@@ -2597,7 +2597,7 @@ public class GameSaveSystem : ScriptableObject
 
 				try
 				{
-					string _saveGameData = (string)m_data[GAME_MAP_SAVE_DATA];
+					string _saveGameData = m_data[GAME_MAP_SAVE_DATA];
 					List<GameMapData> _data = JsonMapper.ToObject<List<GameMapData>>(_saveGameData);
 	
 					if(_data != null)
@@ -2621,7 +2621,7 @@ public class GameSaveSystem : ScriptableObject
 				
 				try
 				{
-					string _saveGameData = (string)m_data[FISH_COLLECTION_SAVE_DATA];
+					string _saveGameData = m_data[FISH_COLLECTION_SAVE_DATA];
 					FishCollectionDataV310 _fishData = JsonMapper.ToObject<FishCollectionDataV310>(_saveGameData);
 					FishCollectionData _gameData = new FishCollectionData();
 		
@@ -2661,7 +2661,7 @@ public class GameSaveSystem : ScriptableObject
 				// Save Data Integrity check
 				try
 				{
-					string _saveGameData = (string)m_data[PLAYER_SAVE_DATA];
+					string _saveGameData = m_data[PLAYER_SAVE_DATA];
 					GameDataV211 _gameData = JsonMapper.ToObject<GameDataV211>(_saveGameData);
 					GameData _saveData = new GameData();
 				
@@ -2685,7 +2685,7 @@ public class GameSaveSystem : ScriptableObject
 				// Mission Card Integrity check
 				try
 				{
-					string _cardSaveDataString = (string)m_data[PLAYER_CARD_DATA];
+					string _cardSaveDataString = m_data[PLAYER_CARD_DATA];
 					CardSaveDataV210 _cardSaveData = JsonMapper.ToObject<CardSaveDataV210>(_cardSaveDataString);
 
 					if(_cardSaveData != null)
@@ -2702,7 +2702,7 @@ public class GameSaveSystem : ScriptableObject
 				// Free Gold Data Integrity check
 				try
 				{
-					string _saveGameData = (string)m_data[PLAYER_FREE_GOLD];
+					string _saveGameData = m_data[PLAYER_FREE_GOLD];
 					FreeGoldData _gameData = JsonMapper.ToObject<FreeGoldData>(_saveGameData);
 				
 					if(_gameData != null)
@@ -2718,7 +2718,7 @@ public class GameSaveSystem : ScriptableObject
 
 				try
 				{
-					string _saveGameData = (string)m_data[GAME_MAP_SAVE_DATA];
+					string _saveGameData = m_data[GAME_MAP_SAVE_DATA];
 					List<GameMapData> _data = JsonMapper.ToObject<List<GameMapData>>(_saveGameData);
 	
 					if(_data != null)
@@ -2740,7 +2740,7 @@ public class GameSaveSystem : ScriptableObject
 				
 				try
 				{
-					string _saveGameData = (string)m_data[FISH_COLLECTION_SAVE_DATA];
+					string _saveGameData = m_data[FISH_COLLECTION_SAVE_DATA];
 					FishCollectionDataV310 _fishData = JsonMapper.ToObject<FishCollectionDataV310>(_saveGameData);
 					FishCollectionData _gameData = new FishCollectionData();
 		
@@ -2780,7 +2780,7 @@ public class GameSaveSystem : ScriptableObject
 				// Save Data Integrity check
 				try
 				{
-					string _saveGameData = (string)m_data[PLAYER_SAVE_DATA];
+					string _saveGameData = m_data[PLAYER_SAVE_DATA];
 					GameDataV211 _gameData = JsonMapper.ToObject<GameDataV211>(_saveGameData);
 					GameData _saveData = new GameData();
 				
@@ -2803,7 +2803,7 @@ public class GameSaveSystem : ScriptableObject
 
 				try
 				{
-					string _saveGameData = (string)m_data[GAME_MAP_SAVE_DATA];
+					string _saveGameData = m_data[GAME_MAP_SAVE_DATA];
 					List<GameMapData> _data = JsonMapper.ToObject<List<GameMapData>>(_saveGameData);
 	
 					if(_data != null)
@@ -2825,7 +2825,7 @@ public class GameSaveSystem : ScriptableObject
 				
 				try
 				{
-					string _saveGameData = (string)m_data[FISH_COLLECTION_SAVE_DATA];
+					string _saveGameData = m_data[FISH_COLLECTION_SAVE_DATA];
 					FishCollectionDataV310 _fishData = JsonMapper.ToObject<FishCollectionDataV310>(_saveGameData);
 					FishCollectionData _gameData = new FishCollectionData();
 		
@@ -2866,7 +2866,7 @@ public class GameSaveSystem : ScriptableObject
                 // Game Map Data
 				try
 				{
-					string _saveGameData = (string)m_data[GAME_MAP_SAVE_DATA];
+					string _saveGameData = m_data[GAME_MAP_SAVE_DATA];
 					List<GameMapData> _data = JsonMapper.ToObject<List<GameMapData>>(_saveGameData);
 	
 					if(_data != null)
@@ -2888,7 +2888,7 @@ public class GameSaveSystem : ScriptableObject
 				
 				try
 				{
-					string _saveGameData = (string)m_data[FISH_COLLECTION_SAVE_DATA];
+					string _saveGameData = m_data[FISH_COLLECTION_SAVE_DATA];
 					FishCollectionDataV310 _fishData = JsonMapper.ToObject<FishCollectionDataV310>(_saveGameData);
 					FishCollectionData _gameData = new FishCollectionData();
 		
@@ -2931,7 +2931,7 @@ public class GameSaveSystem : ScriptableObject
 				
 				try
 				{
-					string _saveGameData = (string)m_data[FISH_COLLECTION_SAVE_DATA];
+					string _saveGameData = m_data[FISH_COLLECTION_SAVE_DATA];
 					FishCollectionDataV310 _fishData = JsonMapper.ToObject<FishCollectionDataV310>(_saveGameData);
 					FishCollectionData _gameData = new FishCollectionData();
 		
@@ -2973,7 +2973,7 @@ public class GameSaveSystem : ScriptableObject
 			case "3.1.0":
 				try
 				{
-					string _saveGameData = (string)m_data[FISH_COLLECTION_SAVE_DATA];
+					string _saveGameData = m_data[FISH_COLLECTION_SAVE_DATA];
 					FishCollectionDataV310 _fishData = JsonMapper.ToObject<FishCollectionDataV310>(_saveGameData);
 					FishCollectionData _gameData = new FishCollectionData();
 		
