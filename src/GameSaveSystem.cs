@@ -339,17 +339,15 @@ public class GameSaveSystem : ScriptableObject
 			if(_localSaveData != null && _localSaveData != string.Empty)
 			{
 				Dictionary<string,string> _localData = JsonMapper.ToObject<Dictionary<string,string>>(_localSaveData);
-				// The PlayerPrefs copy fills the _server* variables and the cloud copy fills the
-				// _local* variables; the comparison below relies on this pairing.
-				_serverLevel = int.Parse(_localData[PLAYER_LEVEL_DATA]);
-				_serverEXP = float.Parse(_localData[PLAYER_EXP_DATA], CultureInfo.InvariantCulture);
+				_localLevel = int.Parse(_localData[PLAYER_LEVEL_DATA]);
+				_localEXP = float.Parse(_localData[PLAYER_EXP_DATA], CultureInfo.InvariantCulture);
 			}
 			
 			if(_serverSaveData != null && _serverSaveData != string.Empty)
 			{
 				Dictionary<string,string> _cloudData = JsonMapper.ToObject<Dictionary<string,string>>(_serverSaveData);
-				_localLevel = int.Parse(_cloudData[PLAYER_LEVEL_DATA]);
-				_localEXP = float.Parse(_cloudData[PLAYER_EXP_DATA], CultureInfo.InvariantCulture);
+				_serverLevel = int.Parse(_cloudData[PLAYER_LEVEL_DATA]);
+				_serverEXP = float.Parse(_cloudData[PLAYER_EXP_DATA], CultureInfo.InvariantCulture);
 			}
 			
 			// A value of 2 marks that the incoming cloud copy should be used; anything else leaves
@@ -358,11 +356,11 @@ public class GameSaveSystem : ScriptableObject
 			
 			// Example: incoming level 12 against stored level 11 takes the incoming copy, and so
 			// does 11 with 40.5 exp against 11 with 30.0.
-			if(_localLevel > _serverLevel)
+			if(_serverLevel > _localLevel)
 			{
 				_useServerData = 2;
 			}
-			else if(_localLevel == _serverLevel && _localEXP > _serverEXP)
+			else if(_serverLevel == _localLevel && _serverEXP > _localEXP)
 			{
 				_useServerData = 2;
 			}
