@@ -1409,8 +1409,7 @@ public class GameSaveSystem : ScriptableObject
 		_gameData.PlayerMissionCount = GameDataManager.MissionCount;
 		_gameData.FreeRefillCount = GameDataManager.EnergyRefillCount;
 			
-		string _saveGameData = JsonMapper.ToJson(_gameData);
-		m_data[PLAYER_SAVE_DATA] = _saveGameData;
+		m_data[PLAYER_SAVE_DATA] = JsonMapper.ToJson(_gameData);
 	}
 	
 	protected void LoadPlayerData()
@@ -1444,8 +1443,7 @@ public class GameSaveSystem : ScriptableObject
 	// Free Gold
 	protected void SavePlayerFreeGold()
 	{	
-		string _saveGameData = JsonMapper.ToJson(GameDataManager.FreeGoldSaveData);
-		m_data[PLAYER_FREE_GOLD] = _saveGameData;
+		m_data[PLAYER_FREE_GOLD] = JsonMapper.ToJson(GameDataManager.FreeGoldSaveData);
 	}
 	
 	protected void LoadPlayerFreeGold()
@@ -1469,8 +1467,7 @@ public class GameSaveSystem : ScriptableObject
 	// Achivement Save
 	protected void SaveAchievementData()
 	{	
-		string _saveGameData = JsonMapper.ToJson(AchievementSystem.Instance.getSaveData());
-		m_data[ACHIEVEMENT_SAVE_DATA] = _saveGameData;
+		m_data[ACHIEVEMENT_SAVE_DATA] = JsonMapper.ToJson(AchievementSystem.Instance.getSaveData());
 		
 	}
 	
@@ -1496,8 +1493,7 @@ public class GameSaveSystem : ScriptableObject
 	// Weapon Mine Save Load Function
 	protected void SaveWeaponMineData()
 	{	
-		string _saveGameData = JsonMapper.ToJson(GameDataManager.MineDataList);
-		m_data[WEAPON_MINE_SAVE_DATA] = _saveGameData;
+		m_data[WEAPON_MINE_SAVE_DATA] = JsonMapper.ToJson(GameDataManager.MineDataList);
 	}
 	
 	protected void LoadWeaponMineData()
@@ -1527,8 +1523,7 @@ public class GameSaveSystem : ScriptableObject
 		_gameData.BurstTankLevel = GameDataManager.BurstTankLevel;
 		_gameData.FlashLightLevel = GameDataManager.FlashLightLevel;
 			
-		string _saveGameData = JsonMapper.ToJson(_gameData);
-		m_data[UTILITY_SAVE_DATA] = _saveGameData;
+		m_data[UTILITY_SAVE_DATA] = JsonMapper.ToJson(_gameData);
 	}
 	
 	protected void LoadUtilityData()
@@ -1557,8 +1552,7 @@ public class GameSaveSystem : ScriptableObject
 		// Fish Counting
 		FishCollectionData _gameData = GameDataManager.getFishKillData();
 		
-		string _saveGameData = JsonMapper.ToJson(_gameData);
-		m_data[FISH_COLLECTION_SAVE_DATA] = _saveGameData;
+		m_data[FISH_COLLECTION_SAVE_DATA] = JsonMapper.ToJson(_gameData);
 	}
 	
 	protected void LoadFishCollectionData()
@@ -1583,8 +1577,7 @@ public class GameSaveSystem : ScriptableObject
 	// Tutorial
 	protected void SaveTutorialData()
 	{	
-		string _saveGameData = JsonMapper.ToJson(GameDataManager.TutorialDataList);
-		m_data[TUTORIAL_SAVE_DATA] = _saveGameData;
+		m_data[TUTORIAL_SAVE_DATA] = JsonMapper.ToJson(GameDataManager.TutorialDataList);
 	}
 	
 	protected void LoadTutorialData()
@@ -1608,8 +1601,7 @@ public class GameSaveSystem : ScriptableObject
 	// Game Map
 	protected void SaveGameMapData()
 	{	
-		string _saveGameData = JsonMapper.ToJson(GameDataManager.GameMapDataList);
-		m_data[GAME_MAP_SAVE_DATA] = _saveGameData;
+		m_data[GAME_MAP_SAVE_DATA] = JsonMapper.ToJson(GameDataManager.GameMapDataList);
 	}
 	
 	protected void LoadGameMapData()
@@ -1642,8 +1634,7 @@ public class GameSaveSystem : ScriptableObject
 		_gameData.BlueholeMissionSave = GameDataManager.Mission.BlueholeMission;
 		_gameData.JourneyMissionSave = GameDataManager.Mission.JourneyMission;
 			
-		string _saveGameData = JsonMapper.ToJson(_gameData);
-		m_data[GAME_MISSION_SAVE_DATA] = _saveGameData;
+		m_data[GAME_MISSION_SAVE_DATA] = JsonMapper.ToJson(_gameData);
 	}
 	
 	protected void LoadMissionData()
@@ -1695,8 +1686,7 @@ public class GameSaveSystem : ScriptableObject
 	// Player Life Save
 	protected void SavePlayerLifeData()
 	{	
-		string _saveGameData = JsonMapper.ToJson(GameDataManager.PlayerGameLife);
-		m_data[PLAYER_LIFE_SAVE_DATA] = _saveGameData;
+		m_data[PLAYER_LIFE_SAVE_DATA] = JsonMapper.ToJson(GameDataManager.PlayerGameLife);
 	}
 	
 	protected void LoadPlayerLifeData()
@@ -1721,8 +1711,7 @@ public class GameSaveSystem : ScriptableObject
 	protected void SaveGameLastRecordData()
 	{	
 		
-		string _saveGameData = JsonMapper.ToJson(GameDataManager.LastSaveRecord);
-		m_data[GAME_LAST_RECORD_DATA] = _saveGameData;
+		m_data[GAME_LAST_RECORD_DATA] = JsonMapper.ToJson(GameDataManager.LastSaveRecord);
 	}
 	
 	protected void LoadGameLastRecordData()
@@ -1750,9 +1739,7 @@ public class GameSaveSystem : ScriptableObject
 	
 	protected void SavePlayerCardData()
 	{
-		var _cardSaveData = MonoSingleton<CardSystem>.Instance.getSaveData();
-		string _saveGameData = JsonMapper.ToJson(_cardSaveData);
-		m_data[PLAYER_CARD_DATA] = _saveGameData;
+		m_data[PLAYER_CARD_DATA] = JsonMapper.ToJson(MonoSingleton<CardSystem>.Instance.getSaveData());
 	}
 	
 	protected void LoadPlayerCardData()
@@ -1773,8 +1760,7 @@ public class GameSaveSystem : ScriptableObject
 	
 	protected void SaveJourneyData()
 	{
-		string _saveGameData = MonoSingleton<JourneySystem>.Instance.getData();
-		m_data[PLAYER_JOURNEY_DATA] = _saveGameData;
+		m_data[PLAYER_JOURNEY_DATA] = MonoSingleton<JourneySystem>.Instance.getData();
 	}
 	
 	protected void LoadJourneyData()
@@ -1796,8 +1782,7 @@ public class GameSaveSystem : ScriptableObject
 	
 	protected void SaveLimitedTimeOfferData()
     {
-        string _saveGameData = JsonMapper.ToJson(MonoSingleton<ShopSystem>.Instance.OfferData);
-        m_data[PLAYER_LIMIT_OFFER_DATA] = _saveGameData;
+        m_data[PLAYER_LIMIT_OFFER_DATA] = JsonMapper.ToJson(MonoSingleton<ShopSystem>.Instance.OfferData);
     }
 	
 	protected void LoadLimitedTimeOfferData()
