@@ -675,127 +675,127 @@ public class GameSystem : MonoBehaviour {
 	}
 
 	public String GetMineSpriteNameByPowerType(GlobalDefination.PowerType m_powerType) {
-		string m_spriteNamePath = string.Empty;
+		string _spriteNamePath = string.Empty;
 
 		switch(m_powerType) {
 		case GlobalDefination.PowerType.SPIKE:
-			m_spriteNamePath = "mine_01";
+			_spriteNamePath = "mine_01";
 			break;
 		case GlobalDefination.PowerType.SPIN_BLADE:
-			m_spriteNamePath = "mine_02";
+			_spriteNamePath = "mine_02";
 			break;
 		case GlobalDefination.PowerType.SIDE_BLADE:
-			m_spriteNamePath = "mine_04";
+			_spriteNamePath = "mine_04";
 			break;
 		case GlobalDefination.PowerType.ROLLING_GUN:
-			m_spriteNamePath = "mine_06";
+			_spriteNamePath = "mine_06";
 			break;
 		case GlobalDefination.PowerType.ROCKET_LAUNCHER:
-			m_spriteNamePath = "mine_07";
+			_spriteNamePath = "mine_07";
 			break;
 		case GlobalDefination.PowerType.EXPLODER:
-			m_spriteNamePath = "mine_03";
+			_spriteNamePath = "mine_03";
 			break;
 		case GlobalDefination.PowerType.NINJA_DART:
-			m_spriteNamePath = "mine_08";
+			_spriteNamePath = "mine_08";
 			break;
 		case GlobalDefination.PowerType.WING_BOOM:
-			m_spriteNamePath = "mine_09";
+			_spriteNamePath = "mine_09";
 			break;
 		case GlobalDefination.PowerType.SAW:
-			m_spriteNamePath = "mine_05";
+			_spriteNamePath = "mine_05";
 			break;
 		case GlobalDefination.PowerType.NONE:
-			m_spriteNamePath = "mine_00";
+			_spriteNamePath = "mine_00";
 			break;
 		default:
-			m_spriteNamePath = "mine_01";
+			_spriteNamePath = "mine_01";
 			break;
 		}
 
-		return m_spriteNamePath;
+		return _spriteNamePath;
 	}
 
 	public String GetTailSpriteNameByPowerLevel(GlobalDefination.PowerLevel level) {
-		string m_spriteTailNamePath = string.Empty;
+		string _spriteTailNamePath = string.Empty;
 
 		switch(level) {
 		case GlobalDefination.PowerLevel.LEVEL_1:
-			m_spriteTailNamePath = "tail_03";
+			_spriteTailNamePath = "tail_03";
 			break;
 		case GlobalDefination.PowerLevel.LEVEL_2:
-			m_spriteTailNamePath = "tail_04";
+			_spriteTailNamePath = "tail_04";
 			break;
 		case GlobalDefination.PowerLevel.LEVEL_3:
-			m_spriteTailNamePath = "tail_05";
+			_spriteTailNamePath = "tail_05";
 			break;
 		case GlobalDefination.PowerLevel.LEVEL_4:
-			m_spriteTailNamePath = "tail_06";
+			_spriteTailNamePath = "tail_06";
 			break;
 		case GlobalDefination.PowerLevel.LEVEL_5:
-			m_spriteTailNamePath = "tail_07";
+			_spriteTailNamePath = "tail_07";
 			break;
 		case GlobalDefination.PowerLevel.NONE:
 		default:
-			m_spriteTailNamePath = "tail_02";
+			_spriteTailNamePath = "tail_02";
 			break;
 		}
 
-		return m_spriteTailNamePath;
+		return _spriteTailNamePath;
 	}
 
 	public String GetTorpedoSpriteNameByPowerType(GlobalDefination.PowerType m_powerType) {
-		string m_spriteNamePath = string.Empty;
+		string _spriteNamePath = string.Empty;
 
 		switch(m_powerType) {
 		case GlobalDefination.PowerType.SPIKE:
-			m_spriteNamePath = "torpedo_01";
+			_spriteNamePath = "torpedo_01";
 			break;
 		case GlobalDefination.PowerType.SPIN_BLADE:
-			m_spriteNamePath = "torpedo_02";
+			_spriteNamePath = "torpedo_02";
 			break;
 		case GlobalDefination.PowerType.SIDE_BLADE:
-			m_spriteNamePath = "torpedo_04";
+			_spriteNamePath = "torpedo_04";
 			break;
 		case GlobalDefination.PowerType.ROLLING_GUN:
-			m_spriteNamePath = "torpedo_06";
+			_spriteNamePath = "torpedo_06";
 			break;
 		case GlobalDefination.PowerType.ROCKET_LAUNCHER:
-			m_spriteNamePath = "torpedo_07";
+			_spriteNamePath = "torpedo_07";
 			break;
 		case GlobalDefination.PowerType.EXPLODER:
-			m_spriteNamePath = "torpedo_03";
+			_spriteNamePath = "torpedo_03";
 			break;
 		case GlobalDefination.PowerType.NINJA_DART:
-			m_spriteNamePath = "torpedo_08";
+			_spriteNamePath = "torpedo_08";
 			break;
 		case GlobalDefination.PowerType.WING_BOOM:
-			m_spriteNamePath = "torpedo_09";
+			_spriteNamePath = "torpedo_09";
 			break;
 		case GlobalDefination.PowerType.SAW:
-			m_spriteNamePath = "torpedo_05";
+			_spriteNamePath = "torpedo_05";
 			break;
 		case GlobalDefination.PowerType.NONE:
-			m_spriteNamePath = "torpedo_00";
+			_spriteNamePath = "torpedo_00";
 			break;
 		default:
-			m_spriteNamePath = "torpedo_01";
+			_spriteNamePath = "torpedo_01";
 			break;
 		}
 
-		return m_spriteNamePath;
+		return _spriteNamePath;
 	}
 
 	public String GetLamp1(bool isOn) {
-		string m_spriteNamePath = string.Empty;
+		string _spriteNamePath = string.Empty;
 
 		if(isOn == true) {
-			m_spriteNamePath = "ui_lamp_01_on";
+			_spriteNamePath = "ui_lamp_01_on";
 		} else {
-			m_spriteNamePath = "ui_lamp_01_off";
+			_spriteNamePath = "ui_lamp_01_off";
 		}
 
-		return m_spriteNamePath;
+		return _spriteNamePath;
 	}
 
 	/// <summary>
