@@ -674,10 +674,10 @@ public class GameSystem : MonoBehaviour {
 		AudioManager.Instance.StopBGM(true, 0.6f);
 	}
 
-	public String GetMineSpriteNameByPowerType(GlobalDefination.PowerType m_powerType) {
+	public String GetMineSpriteNameByPowerType(GlobalDefination.PowerType _powerType) {
 		string _spriteNamePath = string.Empty;
 
-		switch(m_powerType) {
+		switch(_powerType) {
 		case GlobalDefination.PowerType.SPIKE:
 			_spriteNamePath = "mine_01";
 			break;
@@ -744,10 +744,10 @@ public class GameSystem : MonoBehaviour {
 		return _spriteTailNamePath;
 	}
 
-	public String GetTorpedoSpriteNameByPowerType(GlobalDefination.PowerType m_powerType) {
+	public String GetTorpedoSpriteNameByPowerType(GlobalDefination.PowerType _powerType) {
 		string _spriteNamePath = string.Empty;
 
-		switch(m_powerType) {
+		switch(_powerType) {
 		case GlobalDefination.PowerType.SPIKE:
 			_spriteNamePath = "torpedo_01";
 			break;
@@ -836,11 +836,11 @@ public class GameSystem : MonoBehaviour {
 	/// <summary>
 	/// Returns LOCKED when the type has no entry in MineDataList.
 	/// </summary>
-	public GlobalDefination.PowerLevel CheckMineSpriteUnlock(GlobalDefination.PowerType m_powerType) {
+	public GlobalDefination.PowerLevel CheckMineSpriteUnlock(GlobalDefination.PowerType _powerType) {
 		GlobalDefination.PowerLevel level = GlobalDefination.PowerLevel.LOCKED;
 
 		for(var counter = 0; counter < GameDataManager.MineDataList.Count; counter++) {
-			if(GameDataManager.MineDataList[counter].Type == m_powerType) {
+			if(GameDataManager.MineDataList[counter].Type == _powerType) {
 				level = GameDataManager.MineDataList[counter].Level;
 				break;
 			}
@@ -849,10 +849,10 @@ public class GameSystem : MonoBehaviour {
 		return level;
 	}
 
-	public void SetMineSpriteLevel(GlobalDefination.PowerType m_powerType, GlobalDefination.PowerLevel m_powerLevel) {
+	public void SetMineSpriteLevel(GlobalDefination.PowerType _powerType, GlobalDefination.PowerLevel _powerLevel) {
 		for(var counter = 0; counter < GameDataManager.MineDataList.Count; counter++) {
-			if(GameDataManager.MineDataList[counter].Type == m_powerType) {
-				GameDataManager.MineDataList[counter].Level = m_powerLevel;
+			if(GameDataManager.MineDataList[counter].Type == _powerType) {
+				GameDataManager.MineDataList[counter].Level = _powerLevel;
 				break;
 			}
 		}
@@ -861,11 +861,11 @@ public class GameSystem : MonoBehaviour {
 	/// <summary>
 	/// Returns LEVEL_1 when the type has no entry in MineDataList.
 	/// </summary>
-	public GlobalDefination.PowerLevel GetMineSpriteLevelByPowerType(GlobalDefination.PowerType m_powerType) {
+	public GlobalDefination.PowerLevel GetMineSpriteLevelByPowerType(GlobalDefination.PowerType _powerType) {
 		GlobalDefination.PowerLevel level = GlobalDefination.PowerLevel.LEVEL_1;
 
 		for(var counter = 0; counter < GameDataManager.MineDataList.Count; counter++) {
-			if(GameDataManager.MineDataList[counter].Type == m_powerType) {
+			if(GameDataManager.MineDataList[counter].Type == _powerType) {
 				level = GameDataManager.MineDataList[counter].Level;
 				break;
 			}
