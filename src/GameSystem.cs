@@ -233,7 +233,7 @@ public class GameSystem : MonoBehaviour {
 	}
 
 	// Function that get call each time after scene is created
-	private static Dictionary<string, int> rb; // for OnLevelLoaded
+	private static Dictionary<string, int> m_sceneGroups; // for OnLevelLoaded
 
 	/// <summary>
 	/// Runs after each scene loads, but only once saved data is ready. CORALBAY and other scenes
@@ -266,8 +266,8 @@ public class GameSystem : MonoBehaviour {
 			// Groups scene names by how they start. 0 is the main menu, 1 is a standard zone, 2 is
 			// Journey, 3 is Collection, and 4 only reports analytics. A name not in the table does
 			// nothing.
-			if(rb == null) {
-				rb = new Dictionary<string, int>(11) {
+			if(m_sceneGroups == null) {
+				m_sceneGroups = new Dictionary<string, int>(11) {
 					{ "MainMenu", 0 }, 
 					{ "InGameZone_Hazard", 1 },
 					{ "InGameZone_Frozen", 1 },
@@ -281,9 +281,9 @@ public class GameSystem : MonoBehaviour {
 					{ "Shop", 4 },
 				};		
 			}
-			int _resultInt;
-			if(rb.TryGetValue(_sceneNow, out _resultInt)) {
-				switch(_resultInt) {
+			int _sceneGroup;
+			if(m_sceneGroups.TryGetValue(_sceneNow, out _sceneGroup)) {
+				switch(_sceneGroup) {
 				case 0: // Game Main Menu
 					yield return StartCoroutine(MonoSingleton<MainMenuControl>.Instance.StartGame());
 					yield return StartCoroutine(MonoSingleton<FreeItemSystem>.Instance.StartGame());
@@ -1303,7 +1303,7 @@ public class GameSystem : MonoBehaviour {
 		case GlobalDefination.FishRarity.RARE:
 		case GlobalDefination.FishRarity.UNIQUE:
 		case GlobalDefination.FishRarity.SPECIAL:
-			List<GlobalDefination.MissionRewardType> list1 = new List<GlobalDefination.MissionRewardType>();
+			List<GlobalDefination.MissionRewardType> _pickedTypes = new List<GlobalDefination.MissionRewardType>();
 
 			for(int counter = 0; counter < numberOfReward; counter++) {
 				// The first roll ignores the cap. The loop below checks the cap against earlier
@@ -1319,7 +1319,7 @@ public class GameSystem : MonoBehaviour {
 				for(int checking = 0; checking < MAX_ARRAY_CHECK; checking++) {
 					// Check Once
 					countResult = 0;
-					foreach(GlobalDefination.MissionRewardType eachItem in list1) {
+					foreach(GlobalDefination.MissionRewardType eachItem in _pickedTypes) {
 						if(eachItem == (GlobalDefination.MissionRewardType)checking) {
 							countResult++;
 
@@ -1338,7 +1338,7 @@ public class GameSystem : MonoBehaviour {
 					type = Util.Choose(weightOfRewardList);
 				}
 
-				list1.Add((GlobalDefination.MissionRewardType)type);
+				_pickedTypes.Add((GlobalDefination.MissionRewardType)type);
 
 				#region Adding Reward
 				switch((GlobalDefination.MissionRewardType)type) {
@@ -1366,7 +1366,7 @@ public class GameSystem : MonoBehaviour {
 			// swapped with a later one (position 3 or 4 of five). Random.Range with ints excludes the
 			// upper bound. This spreads the types across the displayed order.
 			if(numberOfReward > 3) {
-				if(list1[2] == list1[1] && list1[1] == list1[0]) {
+				if(_pickedTypes[2] == _pickedTypes[1] && _pickedTypes[1] == _pickedTypes[0]) {
 					int _random1 = UnityEngine.Random.Range(3,numberOfReward);
 					int _random2 = UnityEngine.Random.Range(0,3);
 					MissionRewardData _temp = final[_random2];
@@ -1384,32 +1384,32 @@ public class GameSystem : MonoBehaviour {
 	/// COMMON and any rarity that is not listed open 1 card.
 	/// </summary>
 	public int GetNumberMissionRewardCardCanOpen(GlobalDefination.FishRarity rarity) {
-		int num = 1;
+		int _cardCount = 1;
 		switch(rarity) {
 		case GlobalDefination.FishRarity.RARE:
-			num = 1;
+			_cardCount = 1;
 			break;
 		case GlobalDefination.FishRarity.UNIQUE:
-			num = 2;
+			_cardCount = 2;
 			break;
 		case GlobalDefination.FishRarity.SPECIAL:
-			num = 3;
+			_cardCount = 3;
 			break;
 		}
-		return num;
+		return _cardCount;
 	}
 
 	public bool CheckIsRecoverFeatureUnlock() {
-		bool flag = true;
+		bool _isUnlocked = true;
 		switch(GameSystem.Instance.GetShopUtilityLevel(GlobalDefination.ShopUtility.ENGINE)) {
 		case GlobalDefination.PowerLevel.NONE:
 		case GlobalDefination.PowerLevel.LOCKED:
 		// Recovery needs the engine at LEVEL_2 or above.
 		case GlobalDefination.PowerLevel.LEVEL_1:
-			flag = false;
+			_isUnlocked = false;
 			break;
 		}
-		return flag;
+		return _isUnlocked;
 	}
 
 	public float GetPremiumDoubleCoinValue() {
@@ -1537,9 +1537,9 @@ public class GameSystem : MonoBehaviour {
 		getJourneyScoreBoard ();
 	}
 
-	private void onGetScoreListDone (FBScoreBoard _temp) {
+	private void onGetScoreListDone (FBScoreBoard _board) {
 		if(m_fbScoreCallback != null) {
-			m_fbScoreCallback(_temp);
+			m_fbScoreCallback(_board);
 		}
 	}
 
