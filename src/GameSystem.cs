@@ -1452,7 +1452,7 @@ public class GameSystem : MonoBehaviour {
 			}
 		} else {
 			if(m_uiBlockProcessingLayer == null) {
-				GameObject block = MonoBehaviour.Instantiate(MonoSingleton<PrefabManager>.Instance.m_uiBlockLayer) as GameObject;
+				GameObject block = MonoBehaviour.Instantiate(MonoSingleton<PrefabManager>.Instance.m_uiBlockLayer);
 				GameObject parent = GameObject.FindGameObjectWithTag(LayerManager.tk2dUICameraTag);
 				
 				if(parent != null) {
@@ -1574,7 +1574,7 @@ public class GameSystem : MonoBehaviour {
 			PFCode _code = PFAgent.checkTaskComplete(selfQuery, out _pfErr, out _errorMsg);
 			ParseObject _playerObj;
 			if(_code == PFCode.SUCCESSFUL) {
-				_playerObj = selfQuery.Result as ParseObject;
+				_playerObj = selfQuery.Result;
 				// The stored score only ever goes up. A lower or equal score leaves the key
 				// unchanged, so the save below is skipped.
 				if((long)_playerObj["score"] < _score) {
@@ -1708,7 +1708,7 @@ public class GameSystem : MonoBehaviour {
 		PFCode _code = PFAgent.checkTaskComplete(query, out _pfErr, out _errorMsg);
 		if(_code == PFCode.SUCCESSFUL) {
 			try {
-				IEnumerable<ParseObject> _temp = query.Result as IEnumerable<ParseObject>;
+				IEnumerable<ParseObject> _temp = query.Result;
 				List<ParseObject> _resultList = _temp.ToList();
 				
 				for(int counter = 0; counter < _resultList.Count; counter++) {
