@@ -1708,8 +1708,7 @@ public class GameSystem : MonoBehaviour {
 		PFCode _code = PFAgent.checkTaskComplete(query, out _pfErr, out _errorMsg);
 		if(_code == PFCode.SUCCESSFUL) {
 			try {
-				IEnumerable<ParseObject> _temp = query.Result;
-				List<ParseObject> _resultList = _temp.ToList();
+				List<ParseObject> _resultList = query.Result.ToList();
 				
 				for(int counter = 0; counter < _resultList.Count; counter++) {
 					string _fbId = _resultList[counter]["FB_ID"] as string;
