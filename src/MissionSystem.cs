@@ -469,11 +469,11 @@ public class MissionSystem
         // Seconds from now until the next local midnight become the quest's lifetime. Example: at
         // 22:30 local time this gives 5400. The start time is stored as the DateTime.ToBinary
         // value in text form.
-        DateTime nowPST = DateTime.UtcNow;
+        DateTime now = DateTime.UtcNow;
 
-        DateTime nowUTC = System.DateTime.Today.AddDays(1).ToUniversalTime();
-        newDailyMissionData.m_missionStartTime = nowPST.ToBinary().ToString();
-        newDailyMissionData.m_missionMaxTime = (float)(nowUTC - nowPST).TotalSeconds;
+        DateTime nextMidnight = System.DateTime.Today.AddDays(1).ToUniversalTime();
+        newDailyMissionData.m_missionStartTime = now.ToBinary().ToString();
+        newDailyMissionData.m_missionMaxTime = (float)(nextMidnight - now).TotalSeconds;
 
         return newDailyMissionData;
     }
@@ -484,22 +484,22 @@ public class MissionSystem
     /// </summary>
     private void AddGenerateMissionFish(List<GlobalDefination.GameMap> gameMaps, List<FishData> fishDataLists, GlobalDefination.GameMap gameMap)
     {
-        var dict = FishManager.Instance.getZoneFishData(gameMap);
-        var dict2 = GameDataManager.getFishKillDataFromMap(gameMap);
-        for (int i = 0; i < dict2.Count; i++)
+        var zoneFishData = FishManager.Instance.getZoneFishData(gameMap);
+        var fishKillData = GameDataManager.getFishKillDataFromMap(gameMap);
+        for (int i = 0; i < fishKillData.Count; i++)
         {
-            var key = dict2.Keys.ElementAt(i);
-            if (dict.ContainsKey(key) && dict[key].type == GlobalDefination.FishType.NORMAL)
+            var key = fishKillData.Keys.ElementAt(i);
+            if (zoneFishData.ContainsKey(key) && zoneFishData[key].type == GlobalDefination.FishType.NORMAL)
             {
                 gameMaps.Add(gameMap);
-                fishDataLists.Add(dict[key]);
+                fishDataLists.Add(zoneFishData[key]);
             }
         }
     }
 
-    public void GenerateNewDailyMission(int _currentStar = -1)
+    public void GenerateNewDailyMission(int _currentCount = -1)
     {
-        DailyMissionData = GenerateDailyMission(_currentStar);
+        DailyMissionData = GenerateDailyMission(_currentCount);
     }
 
     /// <summary>
@@ -523,10 +523,10 @@ public class MissionSystem
     /// <summary>
     /// Progress is not capped, so the current count may exceed the target.
     /// </summary>
-    public void AddDailyMission(int m_numNewCount)
+    public void AddDailyMission(int _newCount)
     {
         DailyMissionRecord dailyMission = DailyMissionData;
-        dailyMission.m_currentTargetCount += m_numNewCount;
+        dailyMission.m_currentTargetCount += _newCount;
     }
 
     /// <summary>
