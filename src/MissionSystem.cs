@@ -525,8 +525,7 @@ public class MissionSystem
     /// </summary>
     public void AddDailyMission(int _newCount)
     {
-        DailyMissionRecord dailyMission = DailyMissionData;
-        dailyMission.m_currentTargetCount += _newCount;
+        DailyMissionData.m_currentTargetCount += _newCount;
     }
 
     /// <summary>
@@ -551,8 +550,7 @@ public class MissionSystem
 
     public bool GetIsDailyMissionCompletedOnPreviousGame()
     {
-        DailyMissionRecord dailyMission = DailyMissionData;
-        return dailyMission.m_isCompleted;
+        return DailyMissionData.m_isCompleted;
     }
 
     /// <summary>
