@@ -263,20 +263,20 @@ private static TimeSpan INTERVAL_SCORE = TimeSpan.FromMinutes(30);
 
   public long getLevelBestScore(int level)
   {
-    JourneyLevelResultData temp = ListOfLevels.Find(delegate(JourneyLevelResultData ni)
+    JourneyLevelResultData levelResult = ListOfLevels.Find(delegate(JourneyLevelResultData ni)
                                                 { 
       return ni.Level == level;
     }
     );
     
-    if (temp != null)
+    if (levelResult != null)
     {
-      if (temp.BestScore == null)
+      if (levelResult.BestScore == null)
         return 0;
       // Scores are clamped to 15 digits for display and upload.
-      if (temp.BestScore.score > 999999999999999L)
+      if (levelResult.BestScore.score > 999999999999999L)
         return 999999999999999L;
-      return temp.BestScore.score;
+      return levelResult.BestScore.score;
     }
     else
     {
@@ -286,18 +286,18 @@ private static TimeSpan INTERVAL_SCORE = TimeSpan.FromMinutes(30);
 
   public int getLevelStar(int level)
   {
-    JourneyLevelResultData temp = ListOfLevels.Find(delegate(JourneyLevelResultData ni)
+    JourneyLevelResultData levelResult = ListOfLevels.Find(delegate(JourneyLevelResultData ni)
                                                 { 
       return ni.Level == level;
     }
     );
     
-    if (temp != null)
+    if (levelResult != null)
     {
       // A level with 0 stars reports 1, so callers never get 0 back.
-      if (temp.Star == 0)
+      if (levelResult.Star == 0)
         return 1;
-      return temp.Star;
+      return levelResult.Star;
     }
     else
     {
@@ -424,8 +424,8 @@ private static TimeSpan INTERVAL_SCORE = TimeSpan.FromMinutes(30);
             m_ownScoreObjs[_lockId]["FB_ID"] = FBAgent.Instance.UserId;
             m_ownScoreObjs[_lockId].ACL = new ParseACL(ParseUser.CurrentUser);
             m_ownScoreObjs[_lockId].ACL.PublicReadAccess = true;
-            ChipsLockLevel _temp = getChipsLockLevel(_lockId);
-            for (int ii=_temp.FromLevel; ii<=_temp.Level; ii++)
+            ChipsLockLevel _chipsLock = getChipsLockLevel(_lockId);
+            for (int ii=_chipsLock.FromLevel; ii<=_chipsLock.Level; ii++)
             {
               m_ownScoreObjs[_lockId][string.Format("level_{0}", ii)] = getLevelBestScore(ii);
             }
@@ -492,8 +492,8 @@ private static TimeSpan INTERVAL_SCORE = TimeSpan.FromMinutes(30);
     string _className = "JOURNEY_SCORE_" + ((int)_lockId).ToString("D2");
     List<string> levelnames = new List<string>();
     List<int> levels = new List<int>();
-    ChipsLockLevel temp = getChipsLockLevel(_lockId);
-    if (temp == null)
+    ChipsLockLevel _chipsLock = getChipsLockLevel(_lockId);
+    if (_chipsLock == null)
     {
       if (_callback != null)
       {
@@ -501,7 +501,7 @@ private static TimeSpan INTERVAL_SCORE = TimeSpan.FromMinutes(30);
       }
       yield break;
     }
-    for (int ii=temp.FromLevel; ii<=temp.Level; ii++)
+    for (int ii=_chipsLock.FromLevel; ii<=_chipsLock.Level; ii++)
     {
       levelnames.Add("level_" + ii);
       levels.Add(ii);
