@@ -586,8 +586,7 @@ private static TimeSpan INTERVAL_SCORE = TimeSpan.FromMinutes(30);
     {
       try
       {
-        IEnumerable<ParseObject> tempList = query.Result;
-        List<ParseObject> _queryResult = tempList.ToList();
+        List<ParseObject> _queryResult = query.Result.ToList();
         for (int ii = 0; ii < _queryResult.Count; ii++)
         {
           string _fbId = (string)_queryResult[ii]["FB_ID"];
@@ -797,8 +796,7 @@ private static TimeSpan INTERVAL_SCORE = TimeSpan.FromMinutes(30);
     {
       try
       {
-        IEnumerable<ParseObject> tempList = query.Result;
-        List<ParseObject> _queryResult = tempList.ToList();
+        List<ParseObject> _queryResult = query.Result.ToList();
         for (int ii = 0; ii < _queryResult.Count; ii++)
         {
           string fbId = (string)_queryResult[ii]["FB_ID"];
