@@ -56,7 +56,7 @@ public class UnlockCards : UnlockBase {
     /// </summary>
     virtual public void setCards(CardData[] cards, bool _freeChipsButton = false)
     {
-        Vector2 m_size = m_bg.dimensions;
+        Vector2 _size = m_bg.dimensions;
 
         int cardLength = cards.Length;
         if (_freeChipsButton)
@@ -67,7 +67,7 @@ public class UnlockCards : UnlockBase {
         switch ((cardLength - 1) / 4)
         {
             case 0:
-                m_size.y = 200.0f;
+                _size.y = 200.0f;
                 m_bg.transform.SetLocalY(2.0f);
                 m_text.transform.SetLocalY(1.0f);
                 m_cardMain.SetLocalY(-1.5f);
@@ -75,7 +75,7 @@ public class UnlockCards : UnlockBase {
                 break;
 
             case 1:
-                m_size.y = 300.0f;
+                _size.y = 300.0f;
                 m_bg.transform.SetLocalY(3.0f);
                 m_text.transform.SetLocalY(2.0f);
                 m_cardMain.SetLocalY(-0.5f);
@@ -83,7 +83,7 @@ public class UnlockCards : UnlockBase {
                 break;
 
             case 2:
-                m_size.y = 400.0f;
+                _size.y = 400.0f;
                 m_bg.transform.SetLocalY(4.0f);
                 m_text.transform.SetLocalY(3.0f);
                 m_cardMain.SetLocalY(0.5f);
@@ -92,7 +92,7 @@ public class UnlockCards : UnlockBase {
 
             case 3:
             default:    // infinite rows
-                m_size.y = 520.0f;
+                _size.y = 520.0f;
                 m_bg.transform.SetLocalY(5.0f);
                 m_text.transform.SetLocalY(4.0f);
                 m_cardMain.SetLocalY(1.5f);
@@ -100,7 +100,7 @@ public class UnlockCards : UnlockBase {
                 break;
         }
 
-        m_bg.dimensions = m_size;
+        m_bg.dimensions = _size;
         generateItems(cards, _freeChipsButton);
 
         // check 3 below
