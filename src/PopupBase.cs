@@ -59,7 +59,7 @@ public class PopupBase : MonoBehaviour {
 			// time-scale-independent updates so it still animates while the game is paused.
 			Holoville.HOTween.HOTween.From (m_popMain.transform, 0.5f,
 				new Holoville.HOTween.TweenParms ()
-				.Prop ("localPosition", Vector3.up * ((float)MonoSingleton<ScreenManager>.Instance.Height + gameObject.transform.localScale.y / 2f), false)
+				.Prop ("localPosition", Vector3.up * (MonoSingleton<ScreenManager>.Instance.Height + gameObject.transform.localScale.y / 2f), false)
 				.Ease (Holoville.HOTween.EaseType.EaseOutBack)
 				.OnComplete (OnAppearingDone)
 				.UpdateType (Holoville.HOTween.UpdateType.TimeScaleIndependentUpdate)
@@ -104,7 +104,7 @@ public class PopupBase : MonoBehaviour {
 			if (m_popMain != null) {
 				Holoville.HOTween.HOTween.To (m_popMain.transform, 0.5f,
 					new Holoville.HOTween.TweenParms ()
-					.Prop ("localPosition", Vector3.up * (float)MonoSingleton<ScreenManager>.Instance.Top, false)
+					.Prop ("localPosition", Vector3.up * MonoSingleton<ScreenManager>.Instance.Top, false)
 					.Ease (Holoville.HOTween.EaseType.EaseInBack)
 					.OnComplete (TerminatePop)
 					.UpdateType (Holoville.HOTween.UpdateType.TimeScaleIndependentUpdate)
@@ -133,7 +133,7 @@ public class PopupBase : MonoBehaviour {
         {
             Holoville.HOTween.HOTween.To(m_popMain.transform, 0.5f,
                 new Holoville.HOTween.TweenParms()
-                .Prop("localPosition", Vector3.up * (float)MonoSingleton<ScreenManager>.Instance.Height, false)
+                .Prop("localPosition", Vector3.up * MonoSingleton<ScreenManager>.Instance.Height, false)
                 .Ease(Holoville.HOTween.EaseType.EaseOutBack)
                 .OnComplete(onHidePop)
                 .UpdateType(Holoville.HOTween.UpdateType.TimeScaleIndependentUpdate)
