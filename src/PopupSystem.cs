@@ -117,9 +117,7 @@ public class PopupSystem : MonoBehaviour
         // popup loads.
         GameObject popObj = Util.getPopUp(_popWindowType.ToString());
 
-        PopupBase result = OpenPop(popObj, _popInsertType, _popMethodType);
-
-        return result;
+        return OpenPop(popObj, _popInsertType, _popMethodType);
     }
 
     public PopupBase OpenPop(GameObject _popObj, GlobalDefination.PopInsertType _popInsertType = GlobalDefination.PopInsertType.QUEUE, GlobalDefination.PopUpMethod _popMethodType = GlobalDefination.PopUpMethod.DIRECT)
