@@ -327,11 +327,11 @@ public class PFAgent : MonoBehaviour
 				yield return null;
 			
 			string _errorMsg = string.Empty;
-			ParseException.ErrorCode _pfCode;
-			PFCode _code = checkTaskComplete(tsk, out _pfCode, out _errorMsg);
+			ParseException.ErrorCode _pfErr;
+			PFCode _code = checkTaskComplete(tsk, out _pfErr, out _errorMsg);
 			
 			if(_callback != null)
-			{	_callback(_code, _pfCode, _errorMsg);
+			{	_callback(_code, _pfErr, _errorMsg);
 				_callback = null;
 			}
 		}
