@@ -152,14 +152,14 @@ public class CollectionListItem : MonoBehaviour
         else
         {
             // The target and reward are looked up for the next star, the one at index starCount.
-            int _targetCount = (int)FishManager.Instance.getCollectionKillTarget((GlobalDefination.FishRarity)m_data.type, m_data.starCount);
+            int _targetCount = FishManager.Instance.getCollectionKillTarget((GlobalDefination.FishRarity)m_data.type, m_data.starCount);
             // A target of 0 always lands here, so the division in the other branch never divides
             // by zero.
             if (m_data.numKill >= _targetCount)
             {
                 m_counterPart.SetActive(false);
                 m_claimPart.SetActive(true);
-                int _reward = (int)FishManager.Instance.getCollectionReward((GlobalDefination.FishRarity)m_data.type, m_data.starCount);
+                int _reward = FishManager.Instance.getCollectionReward((GlobalDefination.FishRarity)m_data.type, m_data.starCount);
                 m_claimRewardText.text = _reward.ToString("N0");
             }
             else
@@ -183,7 +183,7 @@ public class CollectionListItem : MonoBehaviour
         m_isAnimating = true;
         // The reward uses starCount before the coroutine increments it. Claiming the first star
         // sends "STAR_0".
-        int _reward = (int)FishManager.Instance.getCollectionReward((GlobalDefination.FishRarity)m_data.type, m_data.starCount);
+        int _reward = FishManager.Instance.getCollectionReward((GlobalDefination.FishRarity)m_data.type, m_data.starCount);
         // Gold and the star are stored before any animation, so the claim is kept even if the card
         // is disabled midway.
         GameSystem.AddGoldToGoldBank(_reward);
@@ -215,7 +215,7 @@ public class CollectionListItem : MonoBehaviour
             }
             else
             {
-                int _targetCount = (int)FishManager.Instance.getCollectionKillTarget((GlobalDefination.FishRarity)m_data.type, m_data.starCount);
+                int _targetCount = FishManager.Instance.getCollectionKillTarget((GlobalDefination.FishRarity)m_data.type, m_data.starCount);
                 m_galleryCounterSprite.ClipRect = new Rect(0, 0, 0, 1);
                 m_counterPart.SetActive(true);
                 m_claimPart.SetActive(false);
@@ -235,7 +235,7 @@ public class CollectionListItem : MonoBehaviour
                 {
                     m_counterPart.SetActive(false);
                     m_claimPart.SetActive(true);
-                    int _reward = (int)FishManager.Instance.getCollectionReward((GlobalDefination.FishRarity)m_data.type, m_data.starCount);
+                    int _reward = FishManager.Instance.getCollectionReward((GlobalDefination.FishRarity)m_data.type, m_data.starCount);
                     m_claimRewardText.text = _reward.ToString("N0");
                 }
                 else
@@ -287,7 +287,7 @@ public class CollectionListItem : MonoBehaviour
         }
         else
         {
-            int _targetCount = (int)FishManager.Instance.getCollectionKillTarget((GlobalDefination.FishRarity)m_data.type, m_data.starCount);
+            int _targetCount = FishManager.Instance.getCollectionKillTarget((GlobalDefination.FishRarity)m_data.type, m_data.starCount);
             m_galleryCounterSprite.ClipRect = new Rect(0, 0, 0, 1);
             m_counterPart.SetActive(true);
             m_claimPart.SetActive(false);
@@ -308,7 +308,7 @@ public class CollectionListItem : MonoBehaviour
                 MonoSingleton<AudioManager>.Instance.PlaySoundEffect(Audio.SFX_COUNTDOWN);
                 m_counterPart.SetActive(false);
                 m_claimPart.SetActive(true);
-                int _reward = (int)FishManager.Instance.getCollectionReward((GlobalDefination.FishRarity)m_data.type, m_data.starCount);
+                int _reward = FishManager.Instance.getCollectionReward((GlobalDefination.FishRarity)m_data.type, m_data.starCount);
                 m_claimRewardText.text = _reward.ToString("N0");
             }
             else

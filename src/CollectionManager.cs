@@ -159,7 +159,7 @@ public class CollectionManager : MonoSingleton<CollectionManager>
     /// </summary>
     void onContentComplete(TweenEvent e)
     {
-        ((GameObject)((object[])e.parms)[0]).SetActive(false);
+        ((GameObject)e.parms[0]).SetActive(false);
     }
 
     void SimulateClick(tk2dUIItem obj)

@@ -94,7 +94,7 @@ public class EndUICollectionButton : MonoBehaviour
 			// The same value serves as both the delay in seconds and the bar increment, so smaller
 			// steps also animate faster.
 			yield return new WaitForSeconds(_floatDividen);
-			m_textMesh.text = string.Format("{0}/{1}", (int)((m_startNum+(int)(i*_interval))), m_totalNum);
+			m_textMesh.text = string.Format("{0}/{1}", m_startNum+(int)(i*_interval), m_totalNum);
 			_percent.width += _floatDividen;
 			m_progressBar.ClipRect = _percent;
 		}
