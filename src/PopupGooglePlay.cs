@@ -25,9 +25,9 @@ public class PopupGooglePlay : PopupBase {
 		}
 	}
 
-	private void refresh (bool _true = false) {
-		// When _true is set, the signed-in state is shown even before the agent reports a login.
-		if (GameAgent.Instance.isLogined () || _true) {
+	private void refresh (bool _showSignedIn = false) {
+		// When _showSignedIn is set, the signed-in state is shown even before the agent reports a login.
+		if (GameAgent.Instance.isLogined () || _showSignedIn) {
 			m_achievementBtnDim.releaseDim ();
 			m_leaderboardBtnDim.releaseDim ();
 			m_achievmeentBtnCollider.enabled = true;

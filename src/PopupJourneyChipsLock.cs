@@ -19,14 +19,14 @@ public class PopupJourneyChipsLock : PopupBase {
 	/// </summary>
 	public void setLock(GlobalDefination.JourneyLevelLock _lock){
 		m_currentLockData = MonoSingleton<JourneySystem>.Instance.getChipsLockLevel(_lock);
-		string[] _array = m_currentLockData.Chips;
+		string[] _chips = m_currentLockData.Chips;
 
 		m_cardPairs = new System.Collections.Generic.Dictionary<string, int>();
-		for (int i = 0; i < _array.Length; i++) {
-			if (m_cardPairs.ContainsKey(_array[i])){
-				m_cardPairs[_array[i]]++;
+		for (int i = 0; i < _chips.Length; i++) {
+			if (m_cardPairs.ContainsKey(_chips[i])){
+				m_cardPairs[_chips[i]]++;
 			}else{
-				m_cardPairs.Add(_array[i],1);
+				m_cardPairs.Add(_chips[i],1);
 			}
 		}
 

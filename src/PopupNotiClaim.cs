@@ -14,8 +14,8 @@ public class PopupNotiClaim : PopupBase {
 	}
 
 	protected virtual void onClicked () {
-        UnlockIAP _popNisShopTutorial = Singleton<UnlockSystem>.Instance.OpenPop (UnlockSystem.UnlockWindowType.UNLOCK_IAP_MONEY, GlobalDefination.PopInsertType.IMMEDIATE, UnlockSystem.UnlockPopupMethod.SCALE_TO_CENTER) as UnlockIAP;
-		_popNisShopTutorial.setMoney (GlobalDefination.MissionRewardType.COIN, m_notiCoinCount);
+        UnlockIAP _popUnlockIAP = Singleton<UnlockSystem>.Instance.OpenPop (UnlockSystem.UnlockWindowType.UNLOCK_IAP_MONEY, GlobalDefination.PopInsertType.IMMEDIATE, UnlockSystem.UnlockPopupMethod.SCALE_TO_CENTER) as UnlockIAP;
+		_popUnlockIAP.setMoney (GlobalDefination.MissionRewardType.COIN, m_notiCoinCount);
 
 		// The coins are granted once; the counter is cleared right after.
 		GameSystem.AddGoldToGoldBank (m_notiCoinCount);
