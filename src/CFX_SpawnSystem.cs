@@ -18,7 +18,7 @@ public static class CFX_SpawnSystem
 		_pool.RemoveAll(go => go == null);
 		GameObject _obj = _pool.Find(go => !go.activeSelf);
 		if(_obj == null) {
-			_obj = (GameObject)Object.Instantiate(_prefab);
+			_obj = Object.Instantiate(_prefab);
 			_pool.Add(_obj);
 		}
 		_obj.SetActive(_activateObject);

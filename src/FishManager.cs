@@ -69,7 +69,7 @@ public class FishManager
 		FishData _fish;
 		foreach (KeyValuePair<string, FishCollection> _pair in GameDataManager.getFishKillDataFromMap(_map)) {
 			if (m_zoneFish[_map].TryGetValue(_pair.Key, out _fish) && _pair.Value.Star < 5
-				&& _pair.Value.Kill >= getCollectionKillTarget((GlobalDefination.FishRarity)(int)_fish.type, _pair.Value.Star)) {
+				&& _pair.Value.Kill >= getCollectionKillTarget((GlobalDefination.FishRarity)_fish.type, _pair.Value.Star)) {
 				_count++;
 			}
 		}

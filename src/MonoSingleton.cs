@@ -28,7 +28,7 @@ public class MonoSingleton<T> : MonoBehaviour where T : MonoSingleton<T>
 		T _found = FindObjectOfType<T>();
 		if(_found == null) {
 			GameObject _prefab = Resources.Load(typeof(T).Name) as GameObject;
-			GameObject _obj = _prefab != null ? (GameObject)Instantiate(_prefab) : new GameObject(typeof(T).Name);
+			GameObject _obj = _prefab != null ? Instantiate(_prefab) : new GameObject(typeof(T).Name);
 			_obj.name = typeof(T).Name;
 			_found = _obj.GetComponent<T>();
 			if(_found == null) {
