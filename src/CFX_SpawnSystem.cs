@@ -16,12 +16,12 @@ public static class CFX_SpawnSystem
 			m_pools[_prefab] = _pool;
 		}
 		_pool.RemoveAll(go => go == null);
-		GameObject _obj = _pool.Find(go => !go.activeSelf);
-		if(_obj == null) {
-			_obj = Object.Instantiate(_prefab);
-			_pool.Add(_obj);
+		GameObject _copy = _pool.Find(go => !go.activeSelf);
+		if(_copy == null) {
+			_copy = Object.Instantiate(_prefab);
+			_pool.Add(_copy);
 		}
-		_obj.SetActive(_activateObject);
-		return _obj;
+		_copy.SetActive(_activateObject);
+		return _copy;
 	}
 }

@@ -30,10 +30,10 @@ public class MissionPopupSystem : MonoSingleton<MissionPopupSystem> {
 	}
 
 	public DailyQuest OpenPop(MissionWindowType _type, GlobalDefination.PopInsertType _insertType, UnlockSystem.UnlockPopupMethod _method) {
-		GameObject _obj = Util.getPopUp(_type.ToString());
-		DailyQuest _pop = _obj.GetComponent<DailyQuest>();
-		_obj.transform.parent = transform;
-		_obj.transform.localPosition = Vector3.zero;
+		GameObject _view = Util.getPopUp(_type.ToString());
+		DailyQuest _pop = _view.GetComponent<DailyQuest>();
+		_view.transform.parent = transform;
+		_view.transform.localPosition = Vector3.zero;
 		_pop.ReadyThePop();
 		_pop.m_popMethod = _method;
 

@@ -25,13 +25,13 @@ public static class Util
 
 	// The collection on the prefab at a Resources path, or null when there is none.
 	public static tk2dSpriteCollectionData getSpriteDataFromPath(string _path) {
-		GameObject _obj = Resources.Load(_path) as GameObject;
-		return _obj != null ? _obj.GetComponent<tk2dSpriteCollectionData>() : null;
+		GameObject _prefab = Resources.Load(_path) as GameObject;
+		return _prefab != null ? _prefab.GetComponent<tk2dSpriteCollectionData>() : null;
 	}
 
 	public static tk2dFontData getFontDataFromPath(string _path) {
-		GameObject _obj = Resources.Load(_path) as GameObject;
-		return _obj != null ? _obj.GetComponent<tk2dFontData>() : null;
+		GameObject _prefab = Resources.Load(_path) as GameObject;
+		return _prefab != null ? _prefab.GetComponent<tk2dFontData>() : null;
 	}
 
 	// A JSON array of objects (LitJson: public members, enums as numbers); empty text gives null.
